@@ -1,0 +1,24 @@
+using Echelon.LNS.Interop;
+using Echelon.LNS.Plugin;
+using System;
+
+namespace bravoRix
+{
+    /// <summary>
+    /// Added is false both when the user gives up on the XIF search and when an existing template
+    /// is only renamed.
+    /// </summary>
+    public class LnsDeviceTemplateAddedEventArgs : System.EventArgs
+    {
+        public LnsDeviceTemplateAddedEventArgs(LcaDeviceTemplate deviceTemplate, PluginCommand plugInCommand, bool added)
+        {
+            DeviceTemplate = deviceTemplate;
+            PlugInCommand = plugInCommand;
+            Added = added;
+        }
+
+        public LcaDeviceTemplate DeviceTemplate { get; internal set; }
+        public PluginCommand PlugInCommand { get; internal set; }
+        public bool Added { get; internal set; }
+    }
+}
