@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Echelon.LNS.Interop;
 using Ech = Echelon.LNS.Interop;
-using Echelon.LNS.Plugin.Framework;
-using bravoRix.UserControlLibary;
 
 namespace bravoRix
 {

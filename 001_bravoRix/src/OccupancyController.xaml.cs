@@ -1,4 +1,3 @@
-using Echelon.LNS.PlugIn;
 using System;
 using System.Collections.Generic;
 using System.Windows;

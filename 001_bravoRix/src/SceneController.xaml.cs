@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 
-using bravoRix.Configuration;
+using static bravoRix.Configuration;
 
 namespace bravoRix
 {

@@ -1,13 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using bravoRix.Communication;
-using bravoRix.Configuration;
-using bravoRix.UserControlLibary;
+using static bravoRix.Configuration;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using System.Windows.Controls;
-using bravoRix.LnsPlugin;
 
 namespace bravoRix
 {

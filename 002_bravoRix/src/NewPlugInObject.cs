@@ -9,8 +9,6 @@ using System.Windows;
 
 using Echelon.LNS.Interop;
 using Echelon.LNS.Plugin;
-using Echelon.LNS.Plugin.Event;
-using Echelon.LNS.UserLibrary;
 
 namespace bravoRix
 {

@@ -8,8 +8,7 @@ namespace bravoRix
 	/// One raw value stored against the name of a configuration property; the name is the
 	/// collection key.
 	/// </summary>
-	[System.Serializable]
-	public class CfgConfigPropertyRawValue : ConfigItemBase, IDuplicable<CfgConfigPropertyRawValue>
+	public partial class CfgConfigPropertyRawValue
 	{
 		private string m_rawValue;
 

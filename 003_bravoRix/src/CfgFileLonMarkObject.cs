@@ -66,18 +66,17 @@ namespace bravoRix
         /// <returns>Ok -> true</returns>
         public override bool CheckConsistency(out string result)
         {
-            // Both checks always run, so ok reflects every field, but each check overwrites
-            // result. If Name fails and ProgramID passes, ok is false while result holds the
-            // ProgramID check's output.
+            // Both checks always run, so ok reflects every field, and each failed check adds
+            // its line to result.
             result = "";
             bool ok = true;
 
-            if (!Consistency.CheckString(_name, "Name", out result))
+            if (!Consistency.CheckString(_name, "Name", ref result))
             {
                 ok = false;
             }
 
-            if (!Consistency.CheckString(_programID, "ProgramID", out result))
+            if (!Consistency.CheckString(_programID, "ProgramID", ref result))
             {
                 ok = false;
             }

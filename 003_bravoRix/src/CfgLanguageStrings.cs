@@ -151,7 +151,7 @@ namespace bravoRix
                     case KeyElementName:
                         // A Key or Text that fails its check stops reading with false, and result
                         // carries the check's message.
-                        if (!Consistency.CheckString(propertyElement.InnerText, CfgLanguageStrings.KeyElementName, out result))
+                        if (!Consistency.CheckString(propertyElement.InnerText, CfgLanguageStrings.KeyElementName, ref result))
                         {
                             return false;
                         }
@@ -161,7 +161,7 @@ namespace bravoRix
                         }
                         break;
                     case TextElementName:
-                        if (!Consistency.CheckString(propertyElement.InnerText, TextElementName, out result))
+                        if (!Consistency.CheckString(propertyElement.InnerText, TextElementName, ref result))
                         {
                             return false;
                         }
@@ -174,7 +174,7 @@ namespace bravoRix
                     // An unknown element is reported through result but still returns true, so
                     // reading goes on with the next element.
                     default:
-                        Consistency.PropertyNotFound(propertyElement.InnerText, propertyElement.Name, out result);
+                        Consistency.PropertyNotFound(propertyElement.InnerText, propertyElement.Name, ref result);
                         break;
                 }
                 return true;

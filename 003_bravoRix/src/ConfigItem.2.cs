@@ -11,25 +11,10 @@ namespace bravoRix
     /// </summary>
     [Serializable]
     [XmlTagAttribute("ConfigPropertyRawValue")]
-    public class CfgConfigPropertyRawValue : ConfigItem
+    public partial class CfgConfigPropertyRawValue : ConfigItem
     {
-        private string _configPropertyName = string.Empty;
-        private string _rawValue = string.Empty;
-
         public CfgConfigPropertyRawValue()
         { }
-
-        public string ConfigPropertyName
-        {
-            get { return _configPropertyName; }
-            set { _configPropertyName = value; }
-        }
-
-        public string RawValue
-        {
-            get { return _rawValue; }
-            set { _rawValue = value; }
-        }
 
         /// <summary>
         /// Both fields are checked even after the first one fails, so result lists every empty
@@ -39,13 +24,13 @@ namespace bravoRix
         {
             result = string.Empty;
             bool consistency = true;
-            if (!Consistency.CheckString(_configPropertyName, "ConfigPropertyName", ref result)
+            if (!Consistency.CheckString(m_configPropertyName, "ConfigPropertyName", ref result)
             )
             {
                 consistency = false;
             }
 
-            if (!Consistency.CheckString(_rawValue, "RawValue", ref result)
+            if (!Consistency.CheckString(m_rawValue, "RawValue", ref result)
             )
             {
                 consistency = false;

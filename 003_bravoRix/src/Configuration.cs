@@ -733,34 +733,34 @@ namespace bravoRix
             string programID = lnsAppDevice.ProgramId;
             bool error = true;
 
-            if (programID == Declarations.DeviceProgramIDPlanoCentro)
+            if (programID == Declarations.ProgramIdPlanoCentroLon)
             {
                 this._deviceType = DeviceTypes.PlanoCentroLON;
-                this._deviceName = Declarations.DeviceNamePlanoCentro;
+                this._deviceName = Declarations.NamePlanoCentroLon;
                 this._deviceProgramID = programID;
                 error = false;
 
             }
-            else if (programID == Declarations.DeviceProgramIDPresentLight180)
+            else if (programID == Declarations.ProgramIdPresenceLight180)
             {
                 this._deviceType = DeviceTypes.PresentLight180;
-                this._deviceName = Declarations.DeviceNamePresentLight180;
+                this._deviceName = Declarations.NamePresenceLight180;
                 this._deviceProgramID = programID;
                 error = false;
 
             }
-            else if (programID == Declarations.DeviceProgramIDPresentLight360)
+            else if (programID == Declarations.ProgramIdPresenceLight360)
             {
                 this._deviceType = DeviceTypes.PresentLight360;
-                this._deviceName = Declarations.DeviceNamePresentLight360;
+                this._deviceName = Declarations.NamePresenceLight360;
                 this._deviceProgramID = programID;
                 error = false;
 
             }
-            else if (programID == Declarations.DeviceProgramIDPlanoSpot)
+            else if (programID == Declarations.ProgramIdPlanoSpot360)
             {
                 this._deviceType = DeviceTypes.PlanoSpot360;
-                this._deviceName = Declarations.DeviceNamePlanoSpot360;
+                this._deviceName = Declarations.NamePlanoSpot360;
                 this._deviceProgramID = programID;
                 error = false;
 
@@ -814,6 +814,14 @@ namespace bravoRix
             Invalid = -1,
             SignedScalar,
             UnsignedScalar
+        }
+
+        /// <summary>
+        /// Trace ids of the blocks that trace through this enum, with the numbers of Declarations.
+        /// </summary>
+        public enum ConfigurationIdentifier
+        {
+            SceneController = Declarations.SceneControllerTraceId
         }
 
         public delegate void TraceEventHandler(object sender, TraceEventArgs e);        

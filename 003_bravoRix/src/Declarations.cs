@@ -75,6 +75,19 @@ namespace bravoRix
         public const int ScenePanelTraceId = 55;
         public const int SceneControllerTraceId = 56;
 
+        /// <summary>
+        /// Trace ids under the names some files use; the numbers are the ones above.
+        /// </summary>
+        public enum TraceCodes
+        {
+            FilePlugInWindow = DeviceSettingsTraceId
+        }
+
+        public enum TraceEventId
+        {
+            ConfigStorageApp_MessageInformation = LnsConfigPropertyTraceId
+        }
+
 
         /////////////////////////////////////////////////////////
         //others /////////////////////////////////
@@ -834,5 +847,22 @@ namespace bravoRix
             return exceptionText;
         }
         #endregion
+    }
+
+    /// <summary>
+    /// Trace ids of the configuration classes, with the numbers of Declarations.
+    /// </summary>
+    public enum Event
+    {
+        Configuration = Declarations.ConfigurationTraceId,
+        ConfigKeyedCollectionBase = Declarations.KeyedCollectionTraceId
+    }
+
+    /// <summary>
+    /// Trace id of the plug-in object, with the number of Declarations.
+    /// </summary>
+    public enum DebugLevel
+    {
+        Debug = Declarations.PlugInObjectTraceId
     }
 }

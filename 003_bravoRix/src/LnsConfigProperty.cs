@@ -125,7 +125,7 @@ namespace bravoRix
                     short ValueOnlineFlag = 32;
                     short FlagsByte = _ConfigProperty.FlagsByte;
                     short Flags = (short)(FlagsByte & ValueOnlineFlag); //FlagsByte AND 32
-                    if (LnsConvert.ToConstCpFlags(Flags) == LnsConvert.LnsConstCpFlags.ValueOnline)
+                    if (LnsConvert.ToConstCpFlags(Flags) == LnsConvert.LnsConstCpFlags.lcaCpFlagsDeviceSpecific)
                     {
                         retVal = true; // CP_VALUE_ONLY_ONLINE_AVAIL is set
                     }

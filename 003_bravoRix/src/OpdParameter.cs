@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Collections;
-using bravoRix.UI.Controls;
 
 /// <summary>
     /// Parameter object

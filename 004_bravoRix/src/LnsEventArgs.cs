@@ -339,8 +339,7 @@ namespace bravoRix
             :base()
         {
 			// This overload takes a Windows Forms DialogResult and assigns it to DialogResult. The
-			// WPF overload below sets MessageBoxDialogResult instead, so each overload fills only
-			// its own result property.
+			// WPF overload below sets MessageBoxDialogResult instead; both are views of one answer.
 			DialogResult = messageBoxDialogResult;
         	// The array reference is stored, not copied. Later changes made through the caller's
         	// array are therefore visible through StringArguments.

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Echelon.LNS.Interop;
-using Echelon.LNS.Plugin.Framework;
 
 namespace bravoRix
 {
