@@ -158,7 +158,7 @@ namespace bravoRix
                 #region Config-Property "field calibration" Kanal 0
                 //Configuration-Property "field calibration" Kanal 0
                 lnsConfigProperty = new LnsConfigProperty();
-                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Channel, 0, SCPTfieldCalibNameKey, 0, 0);
+                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, SCPTfieldCalibNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTfieldCalib.Text");
                 if (ret == true)
                 {
@@ -169,7 +169,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = "Parameter für SCPTfieldCalib";
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.BigEndian;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1D;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0D;
@@ -189,7 +189,7 @@ namespace bravoRix
                 #region Config-Property "Reflectivity room"
                 //Config-Property "Reflectivity room"
                 lnsConfigProperty = new LnsConfigProperty();
-                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Channel, 1, UCPTreflectionNameKey, 0, 0);
+                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 1, UCPTreflectionNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.UCPTreflection.Text");
                 if (ret == true)
                 {
@@ -200,7 +200,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("lightSensor1010.textBlockRoomCorrectionFactor.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.BigEndian;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1D;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0D;
@@ -240,7 +240,7 @@ namespace bravoRix
                 #region Config-Property "max send heartbeat"
                 //Config-Property "max send heartbeat"
                 lnsConfigProperty = new LnsConfigProperty();
-                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Network, 0, SCPTmaxSendTimeNameKey, 0, 0);
+                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject_NetworkVariable, 0, SCPTmaxSendTimeNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTmaxSendTime.Text");
                 if (ret == true)
                 {
@@ -251,7 +251,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("lightSensor1010.textBlockHeartbeat.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.BigEndian;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1D;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0D;
@@ -286,7 +286,7 @@ namespace bravoRix
                 #region Config-Property "min delta level"
                 //Config-Property "min delta level"
                 lnsConfigProperty = new LnsConfigProperty();
-                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Network, 1, SCPTminDeltaLevelNameKey, 0, 0);
+                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject_NetworkVariable, 1, SCPTminDeltaLevelNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTminDeltaLevel.Text");
                 if (ret == true)
                 {
@@ -297,7 +297,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("lightSensor1010.textBlockMinValueChange.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.BigEndian;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     // Unlike the other parameters this one uses a coefficient of 5, so one raw
                     // step is not one unit of the shown percentage.
                     opdParameter.ConversionCoefficient = 5D;
@@ -328,7 +328,7 @@ namespace bravoRix
                 #region Config-Property "min send time"
                 //Config-Property "min send time"
                 lnsConfigProperty = new LnsConfigProperty();
-                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Network, 2, SCPTminSendTimeNameKey, 0, 0);
+                ret = lnsConfigProperty.GetObject(lmoInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject_NetworkVariable, 2, SCPTminSendTimeNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTminSendTime.Text");
                 if (ret == true)
                 {
@@ -339,7 +339,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("lightSensor1010.textBlockMinInterval.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.BigEndian;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1D;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0D;
@@ -431,7 +431,7 @@ namespace bravoRix
         {
             // Only real value changes are reported, and with the pending value, not the one
             // already on the device.
-            if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.valueChange)
+            if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)
             {
                 ValueChangedEventArgs eventArg = new ValueChangedEventArgs();
                 eventArg.OpdParameterName = e.Parameter.Name;
@@ -461,7 +461,7 @@ namespace bravoRix
                         // Events are suppressed around the write so the calibration value is not
                         // reported through ValueChanged to other panels.
                         numUpDownLuxValue.Parameter.SuppressParameterValueChangedEvent = true;
-                        numUpDownLuxValue.Parameter.WriteValueAndConfigProperty();
+                        numUpDownLuxValue.Parameter.WriteValueAndConfigProperty(true);
                         numUpDownLuxValue.Parameter.SuppressParameterValueChangedEvent = false;
 
                         // Blocks the UI thread for 1.5 s between writing the calibration value and
@@ -490,7 +490,7 @@ namespace bravoRix
                                 if (opdParam.IsValueDeviceAvailable)
                                 {
                                     opdParam.ConfigProperty.ValuePending = opdParam.ConfigProperty.ValueCurrentDevice;
-                                    opdParam.ConfigProperty.WriteValue(forceDeviceIsValuePending: false);
+                                    opdParam.ConfigProperty.WriteValue(false, false);
 
                                     // Marks the value as pending a read so the following ReadValue
                                     // fetches it again instead of keeping the cached value; the

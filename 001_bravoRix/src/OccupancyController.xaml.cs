@@ -216,7 +216,7 @@ namespace bravoRix
                 // Each property block stands on its own. If GetObject fails, only that parameter
                 // is skipped and logged, its control stays without a Parameter, and the remaining
                 // properties are still fetched.
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 0, SCPTholdTimeNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, SCPTholdTimeNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.SCPTholdTime.Text");
                 if (getObjektResult == true)
                 {
@@ -227,7 +227,7 @@ namespace bravoRix
                     // the names of the other parameters of this object.
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSwitchOffDelayTime.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatUnsigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0;
@@ -270,7 +270,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 1, UCPTswitchOnDelayNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 1, UCPTswitchOnDelayNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTswitchOnDelay.Text");
                 if (getObjektResult == true)
                 {
@@ -278,7 +278,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSwitchOnDelayTime.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatUnsigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0;
@@ -313,7 +313,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 2, UCPTtestModeNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 2, UCPTtestModeNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTtestMode.Text");
                 if (getObjektResult == true)
                 {
@@ -323,7 +323,7 @@ namespace bravoRix
                     opdParameter.ConfigProperty = lnsConfigProperty;
                     // The test mode field is a signed 8-bit value. The buttons only ever write 1
                     // or 0 to it.
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatSigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.SignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0;
@@ -349,7 +349,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 3, UCPTadaptiveDelayNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 3, UCPTadaptiveDelayNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTadaptiveDelay.Text");
                 if (getObjektResult == true)
                 {
@@ -357,7 +357,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockAdaptiveSwitchOffDelayTime.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatSigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.SignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0;
@@ -385,7 +385,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 4, UCPTonOffBehaviourPrimeNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 4, UCPTonOffBehaviourPrimeNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTonOffBehaviourPrime.Text");
                 if (getObjektResult == true)
                 {
@@ -395,7 +395,7 @@ namespace bravoRix
                     opdParameter.ConfigProperty = lnsConfigProperty;
                     // The telegram option is read as a signed 8-bit field starting at bit 0, like
                     // the adaptive delay.
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatSigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.SignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0;
@@ -423,7 +423,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 5, UCPTonOffBehaviourSecondNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 5, UCPTonOffBehaviourSecondNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTonOffBehaviourSecond.Text");
                 if (getObjektResult == true)
                 {
@@ -431,7 +431,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockTelegramOptionsNextArea.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatSigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.SignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0;
@@ -459,7 +459,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 6, UCPTprimeValNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 6, UCPTprimeValNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTprimeVal.Text");
                 if (getObjektResult == true)
                 {
@@ -467,7 +467,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSwitchOnDimValue.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatUnsigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     // Dim values use coefficient 5 and exponent 1 on an 8-bit raw field, whereas
                     // the delays use coefficient 1. The spinner limits the shown value to 0 to
                     // 100.
@@ -498,7 +498,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 7, UCPTscenePrimeOffNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 7, UCPTscenePrimeOffNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTscenePrimeOff.Text");
                 if (getObjektResult == true)
                 {
@@ -506,7 +506,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSceneEndPresence.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatUnsigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0;
@@ -533,7 +533,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 8, UCPTscenePrimeOnNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 8, UCPTscenePrimeOnNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTscenePrimeOn.Text");
                 if (getObjektResult == true)
                 {
@@ -541,7 +541,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSceneStartPresence.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatUnsigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0;
@@ -567,7 +567,7 @@ namespace bravoRix
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
-                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.CP_Scope_Neuron_Object, 9, UCPTsecondValNameKey, 0, 0);
+                getObjektResult = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 9, UCPTsecondValNameKey, 0, 0);
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTsecondVal.Text");
                 if (getObjektResult == true)
                 {
@@ -575,7 +575,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSwitchOnDimValueNextArea.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.StorageFormatUnsigned;
+                    opdParameter.StorageFormatType = Configuration.StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0;
@@ -640,7 +640,7 @@ namespace bravoRix
             // Only changes marked as LNS feedback are forwarded, and other change types raise
             // nothing. The pending value is sent rather than the current one, matching
             // ChangeOpdParameterValue, which writes an incoming value to ValueDoublePending.
-            if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ChangedTypeLNSFeedback)
+            if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)
             {
                 ValueChangedEventArgs vcEventArqgs = new ValueChangedEventArgs();
                 vcEventArqgs.OpdParameterName = e.Parameter.Name;

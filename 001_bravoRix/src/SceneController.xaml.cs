@@ -177,7 +177,7 @@ namespace bravoRix
                 // The key and the last argument must name the same slot: UCPTsceneConfig0 with 0
                 // for scene 1, up to UCPTsceneConfig7 with 7 for scene 8. The six parameters below
                 // all share this one property and each takes its own bit range of its value.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig0NameKey, 0, 0);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig0NameKey, 0, 0);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -186,7 +186,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 1);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -227,7 +227,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 1);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -255,7 +255,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 1);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -285,7 +285,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 1);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -310,7 +310,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 1);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -341,7 +341,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 1);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;
@@ -382,7 +382,7 @@ namespace bravoRix
                 // Scene 2 uses key UCPTsceneConfig1 with index 1. Layout and scaling are the same
                 // as scene 1; only the defaults of scene number (2) and switch value (30 %)
                 // differ.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig1NameKey, 0, 1);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig1NameKey, 0, 1);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -391,7 +391,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 2);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -417,7 +417,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 2);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -444,7 +444,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 2);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -468,7 +468,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 2);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -492,7 +492,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 2);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -518,7 +518,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 2);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;
@@ -551,7 +551,7 @@ namespace bravoRix
                 lnsConfigProperty = new LnsConfigProperty();
                 // Scene 3 uses key UCPTsceneConfig2 with index 2. From this scene on, the scene
                 // number and switch value default to their invalid values.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig2NameKey, 0, 2);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig2NameKey, 0, 2);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -560,7 +560,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 3);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -587,7 +587,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 3);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -615,7 +615,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 3);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -641,7 +641,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 3);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -665,7 +665,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 3);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -691,7 +691,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 3);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;
@@ -724,7 +724,7 @@ namespace bravoRix
                 lnsConfigProperty = new LnsConfigProperty();
                 // Scene 4 uses key UCPTsceneConfig3 with index 3. Its defaults are the same as
                 // scene 3.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig3NameKey, 0, 3);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig3NameKey, 0, 3);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -733,7 +733,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 4);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -758,7 +758,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 4);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -784,7 +784,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 4);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -808,7 +808,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 4);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -832,7 +832,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 4);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -858,7 +858,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 4);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;
@@ -891,7 +891,7 @@ namespace bravoRix
                 lnsConfigProperty = new LnsConfigProperty();
                 // Scene 5 uses key UCPTsceneConfig4 with index 4. It is the first scene on the
                 // second tab; the binding does not depend on the tab.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig4NameKey, 0, 4);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig4NameKey, 0, 4);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -900,7 +900,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 5);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -925,7 +925,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 5);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -951,7 +951,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 5);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -975,7 +975,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 5);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -999,7 +999,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 5);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -1025,7 +1025,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 5);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;
@@ -1058,7 +1058,7 @@ namespace bravoRix
                 lnsConfigProperty = new LnsConfigProperty();
                 // Scene 6 uses key UCPTsceneConfig5 with index 5. Its defaults are the same as
                 // scene 3.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig5NameKey, 0, 5);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig5NameKey, 0, 5);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -1067,7 +1067,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 6);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1092,7 +1092,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 6);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -1118,7 +1118,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 6);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1142,7 +1142,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 6);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1166,7 +1166,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 6);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -1192,7 +1192,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 6);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;
@@ -1225,7 +1225,7 @@ namespace bravoRix
                 lnsConfigProperty = new LnsConfigProperty();
                 // Scene 7 uses key UCPTsceneConfig6 with index 6. Its defaults are the same as
                 // scene 3.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig6NameKey, 0, 6);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig6NameKey, 0, 6);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -1234,7 +1234,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 7);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1259,7 +1259,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 7);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -1285,7 +1285,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 7);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1309,7 +1309,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 7);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1333,7 +1333,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 7);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -1359,7 +1359,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 7);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;
@@ -1392,7 +1392,7 @@ namespace bravoRix
                 lnsConfigProperty = new LnsConfigProperty();
                 // Scene 8 uses key UCPTsceneConfig7 with index 7, the last slot. Its defaults are
                 // the same as scene 3.
-                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.Configuration, 0, UCPTsceneConfig7NameKey, 0, 7);
+                ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig7NameKey, 0, 7);
                 if (ok)
                 {
                     Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
@@ -1401,7 +1401,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneNumber.Text", 8);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1426,7 +1426,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchValue.Text", 8);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -1452,7 +1452,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneSwitchState.Text", 8);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1476,7 +1476,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingFunction.Text", 8);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 1;
                     opdParameter.ConversionExponent = 0;
                     opdParameter.ConversionOffset = 0.0;
@@ -1500,7 +1500,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingValue.Text", 8);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Signed;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 5;
                     opdParameter.ConversionExponent = 1;
                     opdParameter.ConversionOffset = 0.0;
@@ -1526,7 +1526,7 @@ namespace bravoRix
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("sceneController3251.ParameterName.SzeneRcSettingRotationValue.Text", 8);
                     opdParameter.ConfigProperty = lnsConfigProperty;
-                    opdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    opdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     opdParameter.ConversionCoefficient = 2;
                     opdParameter.ConversionExponent = 2;
                     opdParameter.ConversionOffset = 0.0;

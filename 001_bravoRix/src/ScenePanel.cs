@@ -213,7 +213,7 @@ namespace bravoRix
 
                 check = iLnsConfigProperty.GetObject(
                     iLonMarkObjectInfo.LnsLonMarkObject,
-                    LnsConfigProperty.DataPointScope.NvConfig,
+                    LnsConfigProperty.DataPointScope.LonMarkObject_NetworkVariable,
                     0,
                     UCPTsceneNumber1NameKey,
                     0,
@@ -237,7 +237,7 @@ namespace bravoRix
                     // Unsigned, 8 bits starting at bit 0, coefficient 1, exponent 0 and offset 0.
                     // The stored byte maps straight to the shown number, for example byte 5 shows
                     // as 5, and values cover 0 to 255.
-                    iOpdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    iOpdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     iOpdParameter.ConversionCoefficient = 1d;
                     iOpdParameter.ConversionExponent = 0;
                     iOpdParameter.ConversionOffset = 0d;
@@ -280,7 +280,7 @@ namespace bravoRix
 
                 check = iLnsConfigProperty.GetObject(
                     iLonMarkObjectInfo.LnsLonMarkObject,
-                    LnsConfigProperty.DataPointScope.NvConfig,
+                    LnsConfigProperty.DataPointScope.LonMarkObject_NetworkVariable,
                     1,
                     UCPTsceneNumber2NameKey,
                     0,
@@ -300,7 +300,7 @@ namespace bravoRix
                     iOpdParameter = new OpdParameter();
                     iOpdParameter.Name = Declarations.GetOpdParameterName("scenePanel3250.textBlockKeyScene2.Text");
                     iOpdParameter.ConfigProperty = iLnsConfigProperty;
-                    iOpdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    iOpdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     iOpdParameter.ConversionCoefficient = 1d;
                     iOpdParameter.ConversionExponent = 0;
                     iOpdParameter.ConversionOffset = 0d;
@@ -337,7 +337,7 @@ namespace bravoRix
 
                 check = iLnsConfigProperty.GetObject(
                     iLonMarkObjectInfo.LnsLonMarkObject,
-                    LnsConfigProperty.DataPointScope.NvConfig,
+                    LnsConfigProperty.DataPointScope.LonMarkObject_NetworkVariable,
                     2,
                     UCPTsceneGroupAdressNameKey,
                     0,
@@ -357,7 +357,7 @@ namespace bravoRix
                     iOpdParameter = new OpdParameter();
                     iOpdParameter.Name = Declarations.GetOpdParameterName("scenePanel3250.textBlockIRGroupAdress.Text");
                     iOpdParameter.ConfigProperty = iLnsConfigProperty;
-                    iOpdParameter.StorageFormatType = StorageFormatTypes.Unsigned;
+                    iOpdParameter.StorageFormatType = StorageFormatTypes.UnsignedScalar;
                     iOpdParameter.ConversionCoefficient = 1d;
                     iOpdParameter.ConversionExponent = 0;
                     iOpdParameter.ConversionOffset = 0d;
@@ -450,7 +450,7 @@ namespace bravoRix
         {
             // Only the switch from pending to active counts as a confirmed change. All other
             // change types are dropped.
-            if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.PendingToActive)
+            if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)
             {
                 ValueChangedEventArgs ex = new ValueChangedEventArgs();
                 ex.OpdParameterName = e.Parameter.Name;

@@ -209,10 +209,9 @@ namespace bravoRix
                     {
                         case "8000EF1E00060400":
                         case "8000EF1E00060430":
-                            // PCLON and PSLON share one lookup, and loi is passed by ref. The 180
-                            // and 360 models below share another lookup, which fills loi through
-                            // an out parameter.
-                            DevicePFound = Declarations.DeviceInfoPclonAndPslon(ref _lcaInterface, ref loi);
+                            // PCLON and PSLON share one lookup, and the 180 and 360 models below
+                            // share another; both fill loi through an out parameter.
+                            DevicePFound = Declarations.DeviceInfoPclonAndPslon(ref _lcaInterface, out loi);
                             break;
                         case "8000EF1E00060410":
                         case "8000EF1E00060420":
@@ -866,6 +865,7 @@ namespace bravoRix
                 // Exit check below still runs.
                 try { base.SendCommand(commandId, classId, objectName); }
                 catch (Exception e) { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)DebugLevel.Debug, "The following exception was send by the function 'Base.SendCommand': {0}", e.Message); }
+                if (commandId == EnumCommandIds.DeviceConfigure) { ConfigureDevice(objectName); }
                 // Both OpenSession and Exit end the plug-in, but only after the base class has
                 // seen the command.
                 if (commandId == EnumCommandIds.OpenSession || commandId == EnumCommandIds.Exit) { CloseApp(); }

@@ -579,6 +579,94 @@ namespace bravoRix
         }
 
         /// <summary>
+        /// Saves the current raw values of every config property of the device's LonMark objects,
+        /// as hex bytes, in a parameter file.
+        /// </summary>
+        public bool SaveParameterFile(string fileName, LonMarkObjectInfoCollection lonMarkObjectInfoCollection)
+        {
+            this.FileLonMarkObjects.Clear();
+            foreach (LonMarkObjectInfo lonMarkObjectInfo in lonMarkObjectInfoCollection)
+            {
+                if (lonMarkObjectInfo.LnsConfigProperties == null)
+                {
+                    continue;
+                }
+                CfgFileLonMarkObject fileLonMarkObject = new CfgFileLonMarkObject();
+                fileLonMarkObject.Name = lonMarkObjectInfo.Name;
+                fileLonMarkObject.ProgramID = this.DeviceProgramID;
+                foreach (LnsConfigProperty configProperty in lonMarkObjectInfo.LnsConfigProperties)
+                {
+                    if (configProperty.IsLnsValueAvailable)
+                    {
+                        CfgConfigPropertyRawValue rawValue = new CfgConfigPropertyRawValue();
+                        rawValue.ConfigPropertyName = configProperty.Name;
+                        rawValue.RawValue = BitConverter.ToString(configProperty.ValueCurrent).Replace('-', ' ');
+                        fileLonMarkObject.ConfigPropertyRawValues.Add(rawValue);
+                    }
+                }
+                this.FileLonMarkObjects.Add(fileLonMarkObject);
+            }
+
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateXmlDeclaration("1.0", "utf-8", null));
+            XmlElement rootElement = doc.CreateElement(Declarations.RootName);
+            rootElement.SetAttribute("GUID", Declarations.RootGUID);
+            doc.AppendChild(rootElement);
+            try
+            {
+                this.FileLonMarkObjects.WriteCollection(doc, rootElement);
+                doc.Save(fileName);
+            }
+            catch (Exception ex)
+            {
+                OnTriggerTrace(new TraceEventArgs(TraceEventType.Warning, (int)Event.Configuration, string.Format("Parameter file '{0}' could not be saved: {1}", fileName, ex.Message)));
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Loads a parameter file and sets its raw values as the pending values of the matching
+        /// config properties. Objects saved for another program ID and values of another length
+        /// are left out; false means the file itself was rejected.
+        /// </summary>
+        public bool LoadParameterFile(string fileName, LonMarkObjectInfoCollection lonMarkObjectInfoCollection)
+        {
+            if (!LoadConfigurationFile(fileName, ConfigurationFileType.Parameter))
+            {
+                return false;
+            }
+
+            foreach (CfgFileLonMarkObject fileLonMarkObject in this.FileLonMarkObjects)
+            {
+                if (fileLonMarkObject.ProgramID != this.DeviceProgramID || !lonMarkObjectInfoCollection.Contains(fileLonMarkObject.Name))
+                {
+                    OnTriggerTrace(new TraceEventArgs(TraceEventType.Warning, (int)Event.Configuration, string.Format("'{0}' of '{1}' does not belong to this device", fileLonMarkObject.Name, fileLonMarkObject.ProgramID)));
+                    continue;
+                }
+                LnsConfigProperties configProperties = lonMarkObjectInfoCollection[fileLonMarkObject.Name].LnsConfigProperties;
+                foreach (CfgConfigPropertyRawValue rawValue in fileLonMarkObject.ConfigPropertyRawValues)
+                {
+                    try
+                    {
+                        LnsConfigProperty configProperty = configProperties[rawValue.ConfigPropertyName];
+                        byte[] value = Array.ConvertAll(rawValue.RawValue.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), b => Convert.ToByte(b, 16));
+                        if (value.Length == configProperty.ValuePending.Length)
+                        {
+                            configProperty.ValuePending = value;
+                            continue;
+                        }
+                    }
+                    catch
+                    {
+                    }
+                    OnTriggerTrace(new TraceEventArgs(TraceEventType.Warning, (int)Event.Configuration, string.Format("'{0}' of '{1}' could not be applied", rawValue.ConfigPropertyName, fileLonMarkObject.Name)));
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
         /// gets language text for element name
         /// </summary>
         /// <param name="key">key for language</param>

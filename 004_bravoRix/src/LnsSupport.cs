@@ -41,7 +41,7 @@ namespace bravoRix
 
 
         /// <summary>
-        /// Returns an empty list for any scope other than DeviceTemplate, and also when no template
+        /// Returns an empty list for any scope other than DeviceType, and also when no template
         /// exists or can be imported; otherwise the list holds the component app collection of that
         /// one template.
         /// </summary>
@@ -54,7 +54,7 @@ namespace bravoRix
 
             ComponentAppScope scope = plugInCommand.Scope;
 
-            if (scope == ComponentAppScope.DeviceTemplate)
+            if (scope == ComponentAppScope.DeviceType)
             {
                 lcaTemplateLibrary = system.TemplateLibrary;
                 lcaDeviceTemplates = lcaTemplateLibrary.DeviceTemplates;

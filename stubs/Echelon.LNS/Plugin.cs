@@ -116,7 +116,10 @@ namespace Echelon.LNS.Plugin
             return lca;
         }
 
-        /// <summary>The object server opened on this network; throws COMException ObjectNotFound for an unknown name.</summary>
+        /// <summary>The network the object server has open, or null.</summary>
+        public static LcaClass OpenNetwork { get; private set; }
+
+        /// <summary>Opens this network; throws COMException ObjectNotFound for an unknown name.</summary>
         public static LcaClass Open(string name)
         {
             lock (_lock)
@@ -124,6 +127,7 @@ namespace Echelon.LNS.Plugin
                 LcaClass lca;
                 if (name != null && _networks.TryGetValue(name, out lca))
                 {
+                    OpenNetwork = lca;
                     return lca;
                 }
             }
@@ -135,6 +139,7 @@ namespace Echelon.LNS.Plugin
             lock (_lock)
             {
                 _networks.Clear();
+                OpenNetwork = null;
             }
         }
     }

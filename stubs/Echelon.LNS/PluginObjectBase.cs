@@ -9,7 +9,8 @@ namespace Echelon.LNS.Plugin
 {
     /// <summary>
     /// The base of a plug-in object. The director sets its properties, then NetworkName (which
-    /// opens the network on the stand-in ObjectServer), then sends commands.
+    /// opens the network on the stand-in ObjectServer, shared with the director), then sends
+    /// commands.
     /// </summary>
     public abstract class PluginObjectBase
     {
@@ -30,8 +31,14 @@ namespace Echelon.LNS.Plugin
             }
         }
 
-        /// <summary>The object server opened by setting NetworkName; null before.</summary>
-        protected LcaClass Lca { get; private set; }
+        /// <summary>
+        /// The object server with the network it has open, which the plug-in shares with the
+        /// director; null while no network is open.
+        /// </summary>
+        protected LcaClass Lca
+        {
+            get { return ObjectServer.OpenNetwork; }
+        }
 
         #region Properties set by the director
 
@@ -53,15 +60,14 @@ namespace Echelon.LNS.Plugin
 
         public virtual int Options { get; set; }
 
-        /// <summary>Setting it opens that network (ObjectServer.Open) and sets Lca; throws for an unknown name, changing nothing.</summary>
+        /// <summary>Setting it opens that network (ObjectServer.Open); throws for an unknown name, changing nothing.</summary>
         public virtual string NetworkName
         {
             get { return _networkName; }
             set
             {
-                LcaClass lca = ObjectServer.Open(value);
+                ObjectServer.Open(value);
                 _networkName = value;
-                Lca = lca;
             }
         }
 

@@ -41,6 +41,19 @@ namespace bravoRix.Tests
         }
 
         /// <summary>
+        /// An app device whose interface holds LonMark objects at the indices 1 to count.
+        /// </summary>
+        public static AppDevice Device(string programId, int count)
+        {
+            AppDevice device = new AppDevice("Device 1", programId);
+            for (int index = 1; index <= count; index++)
+            {
+                device.Interface.LonMarkObjects.Add(new LonMarkObject(index, "Object" + index, "Object" + index));
+            }
+            return device;
+        }
+
+        /// <summary>
         /// A LonMark object with one config property whose LNS database holds the given bytes.
         /// </summary>
         public static LonMarkObject LonMarkObjectWithConfigProperty(byte[] rawValue, short flagsByte = 0)
