@@ -69,7 +69,7 @@ namespace bravoRix
         private static void RegistrationEventHandler(object sender, RegistrationEventArgs e)
         {
             bool register = e.RegistrationAction == RegistrationEventArgs.LnsPlugInRegistrationAction.LnsPlugInRegistrationActionRegister;
-            string key = string.Format("Message.Registration.{0}.{1}", e.RegistrationType == RegistrationEventArgs.LnsPlugInRegistrationType.LnsPlugInRegistrationTypeCOM ? "Com" : "Lns", register ? "Register" : "Unregister");
+            string action = configuration.GetLanguageTextByKey(string.Format("Text.Registration.{0}.{1}", e.RegistrationType == RegistrationEventArgs.LnsPlugInRegistrationType.LnsPlugInRegistrationTypeCOM ? "Com" : "Lns", register ? "Register" : "Unregister"));
             try
             {
                 if (e.RegistrationType == RegistrationEventArgs.LnsPlugInRegistrationType.LnsPlugInRegistrationTypeCOM)
@@ -84,12 +84,12 @@ namespace bravoRix
                 {
                     NewPlugInObject.UnregisterClass(typeof(NewPlugInObject));
                 }
-                MessageBox.Show(configuration.GetLanguageTextByKey(key, true), configuration.GetLanguageTextByKey("Title.Registration"), MessageBoxButton.OK, MessageBoxImage.Information);
+                MessageBox.Show(string.Format(configuration.GetLanguageTextByKey("Message.Registration.Done", true), action), configuration.GetLanguageTextByKey("Title.Registration"), MessageBoxButton.OK, MessageBoxImage.Information);
             }
             catch (Exception ex)
             {
-                tsTextDatei.TraceEvent(TraceEventType.Error, Declarations.PlugInServerTraceId, "{0} failed: {1}", key, ex.Message);
-                MessageBox.Show(string.Format(configuration.GetLanguageTextByKey("Message.Registration.Failed", true), configuration.GetLanguageTextByKey(key, true), ex.Message), configuration.GetLanguageTextByKey("Title.Registration"), MessageBoxButton.OK, MessageBoxImage.Error);
+                tsTextDatei.TraceEvent(TraceEventType.Error, Declarations.PlugInServerTraceId, "{0} failed: {1}", action, ex.Message);
+                MessageBox.Show(string.Format(configuration.GetLanguageTextByKey("Message.Registration.Failed", true), action, ex.Message), configuration.GetLanguageTextByKey("Title.Registration"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
