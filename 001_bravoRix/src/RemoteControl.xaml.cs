@@ -208,27 +208,27 @@ namespace bravoRix
                         //SwitchValue
                         opdParameter = CreateOpdParameter(lnsConfigProperty, Declarations.OpdParameterNameKeyRemoteControllerSwitchValue, keyText, eventText, 0, 8, 5, 1, 127.5, 127.5);
                         BindNumUpDown(opdParameter, _numUpDownSwitchValue[element], _checkBoxSwitchValue[element], "%");
-                        AddOpdParameter(opdParameters, opdParameter);
+                        opdParameters.Add(opdParameter);
 
                         //SwitchState (no invalid value, as in SceneController)
                         opdParameter = CreateOpdParameter(lnsConfigProperty, Declarations.OpdParameterNameKeyRemoteControllerSwitchState, keyText, eventText, 8, 8, 1, 0, 2, double.NaN);
                         BindComboBox(opdParameter, _comboBoxSwitchState[element]);
-                        AddOpdParameter(opdParameters, opdParameter);
+                        opdParameters.Add(opdParameter);
 
                         //RcSettingFunction (no invalid value, as in SceneController)
                         opdParameter = CreateOpdParameter(lnsConfigProperty, Declarations.OpdParameterNameKeyRemoteControllerRcSettingFunction, keyText, eventText, 16, 8, 1, 0, 6, double.NaN);
                         BindComboBox(opdParameter, _comboBoxRcSettingFunction[element]);
-                        AddOpdParameter(opdParameters, opdParameter);
+                        opdParameters.Add(opdParameter);
 
                         //RcSettingValue
                         opdParameter = CreateOpdParameter(lnsConfigProperty, Declarations.OpdParameterNameKeyRemoteControllerRcSettingValue, keyText, eventText, 24, 8, 5, 1, 127.5, 127.5);
                         BindNumUpDown(opdParameter, _numUpDownRcSettingValue[element], _checkBoxRcSettingValue[element], "%");
-                        AddOpdParameter(opdParameters, opdParameter);
+                        opdParameters.Add(opdParameter);
 
                         //RcSettingRotationValue
                         opdParameter = CreateOpdParameter(lnsConfigProperty, Declarations.OpdParameterNameKeyRemoteControllerRcSettingRotationValue, keyText, eventText, 32, 16, 2, 2, 655.34, 655.34);
                         BindNumUpDown(opdParameter, _numUpDownRcSettingRotationValue[element], _checkBoxRcSettingRotationValue[element], "°");
-                        AddOpdParameter(opdParameters, opdParameter);
+                        opdParameters.Add(opdParameter);
 
                         lnsConfigProperties.Add(lnsConfigProperty);
                     }
@@ -303,20 +303,6 @@ namespace bravoRix
             opdParameter.WpfControl = comboBox;
 
             comboBox.GotFocus += new RoutedEventHandler(GotFocus_Event);
-        }
-
-        /// <summary>
-        /// Adds the parameter unless its name is taken (a translated name pattern without {0} and
-        /// {1}); the collection is keyed by name, and a duplicate would fail the whole block.
-        /// </summary>
-        private void AddOpdParameter(OpdParameters opdParameters, OpdParameter opdParameter)
-        {
-            if (opdParameters.Contains(opdParameter.Name))
-            {
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.RemoteControlTraceId, "{0}: parameter name '{1}' is not unique", _constLonMarkObjectBaseName, opdParameter.Name);
-                return;
-            }
-            opdParameters.Add(opdParameter);
         }
 
         /// <summary>
