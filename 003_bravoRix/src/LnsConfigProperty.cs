@@ -112,7 +112,7 @@ namespace bravoRix
 
 
         /// <summary>
-        /// Masks bit 32 of the flags byte and compares the result to the ValueOnline constant. Any
+        /// Masks bit 32 of the flags byte and compares the result to lcaCpFlagsDeviceSpecific (32). Any
         /// exception, including a missing config property, yields false.
         /// </summary>
         public bool IsCpValueOnlyOnlineAvailable
