@@ -87,14 +87,23 @@ namespace bravoRix.Tests
             return collection;
         }
 
-        [Fact]
-        public void ParameterFileCarriesTheRawValuesToPendingValues()
+        /// <summary>
+        /// Saves a PCLON's config property holding 17 70 and returns the file.
+        /// </summary>
+        private static string SavePclonParameterFile(Configuration configuration)
         {
-            Configuration configuration = new Configuration();
             LcaAppDevice device = new AppDevice("Device 1", Declarations.ProgramIdPlanoCentroLon);
             configuration.SetDeviceInfos(ref device);
             string fileName = Path.Combine(TestSupport.NewFolder(), "device.brx");
             Assert.True(configuration.SaveParameterFile(fileName, ObjectsWithConfigProperty(new byte[] { 0x17, 0x70 }, out _)));
+            return fileName;
+        }
+
+        [Fact]
+        public void ParameterFileCarriesTheRawValuesToPendingValues()
+        {
+            Configuration configuration = new Configuration();
+            string fileName = SavePclonParameterFile(configuration);
 
             LonMarkObjectInfoCollection target = ObjectsWithConfigProperty(new byte[] { 0x00, 0x0A }, out LnsConfigProperty targetProperty);
             Assert.True(configuration.LoadParameterFile(fileName, target));
@@ -108,11 +117,8 @@ namespace bravoRix.Tests
         public void ParameterFileOfAnotherModelIsNotApplied()
         {
             Configuration configuration = new Configuration();
-            LcaAppDevice device = new AppDevice("Device 1", Declarations.ProgramIdPlanoCentroLon);
-            configuration.SetDeviceInfos(ref device);
-            string fileName = Path.Combine(TestSupport.NewFolder(), "device.brx");
-            configuration.SaveParameterFile(fileName, ObjectsWithConfigProperty(new byte[] { 0x17, 0x70 }, out _));
-            device = new AppDevice("Device 2", Declarations.ProgramIdPlanoSpot360);
+            string fileName = SavePclonParameterFile(configuration);
+            LcaAppDevice device = new AppDevice("Device 2", Declarations.ProgramIdPlanoSpot360);
             configuration.SetDeviceInfos(ref device);
 
             LonMarkObjectInfoCollection target = ObjectsWithConfigProperty(new byte[] { 0x00, 0x0A }, out LnsConfigProperty targetProperty);
