@@ -691,6 +691,20 @@ namespace bravoRix
         #region Combo box helpers
 
         /// <summary>
+        /// Adds the raw values 0 to maxValue as plain-number items.
+        /// </summary>
+        internal static void AddValueItems(ParameterComboBox comboBox, int maxValue)
+        {
+            for (int value = 0; value <= maxValue; value++)
+            {
+                ParameterComboBoxItem item = new ParameterComboBoxItem();
+                item.Value = value;
+                item.ContentDesign = ParameterComboBoxItem.ContentDesignTypes.OnlyFormattedValue;
+                comboBox.Items.Add(item);
+            }
+        }
+
+        /// <summary>
         /// Sets the Content of each item from its LanguageKey, ContentDesign and Value, the
         /// combo box's DecimalPlaces and the item type. Items without a key keep their text.
         /// </summary>

@@ -33,10 +33,11 @@ namespace bravoRix
 
         /// <summary>
         /// The combo boxes list the raw values 0 to this value as plain numbers; nothing in the
-        /// code names their meanings. 2 and 6 are the largest values SceneController's defaults use.
+        /// code names their meanings. 2 and 6 are the largest values SceneController's defaults use,
+        /// and its scene combo boxes list the same values.
         /// </summary>
-        private const int SwitchStateMaxItemValue = 2;
-        private const int RcSettingFunctionMaxItemValue = 6;
+        internal const int SwitchStateMaxItemValue = 2;
+        internal const int RcSettingFunctionMaxItemValue = 6;
 
         private static readonly string[] KeyNameKeys =
         {
@@ -104,8 +105,8 @@ namespace bravoRix
             // default texts from them.
             for (int element = 0; element < ElementCount; element++)
             {
-                AddValueItems(_comboBoxSwitchState[element], SwitchStateMaxItemValue);
-                AddValueItems(_comboBoxRcSettingFunction[element], RcSettingFunctionMaxItemValue);
+                DevicePlugInWindow.AddValueItems(_comboBoxSwitchState[element], SwitchStateMaxItemValue);
+                DevicePlugInWindow.AddValueItems(_comboBoxRcSettingFunction[element], RcSettingFunctionMaxItemValue);
                 DevicePlugInWindow.SetContentForComboBoxItems(ref _comboBoxSwitchState[element]);
                 DevicePlugInWindow.SetContentForComboBoxItems(ref _comboBoxRcSettingFunction[element]);
             }
@@ -303,20 +304,6 @@ namespace bravoRix
             opdParameter.WpfControl = comboBox;
 
             comboBox.GotFocus += new RoutedEventHandler(GotFocus_Event);
-        }
-
-        /// <summary>
-        /// Adds the raw values 0 to maxValue as plain-number items.
-        /// </summary>
-        private static void AddValueItems(ParameterComboBox comboBox, int maxValue)
-        {
-            for (int value = 0; value <= maxValue; value++)
-            {
-                ParameterComboBoxItem item = new ParameterComboBoxItem();
-                item.Value = value;
-                item.ContentDesign = ParameterComboBoxItem.ContentDesignTypes.OnlyFormattedValue;
-                comboBox.Items.Add(item);
-            }
         }
 
         private void remoteControl3200_Loaded(object sender, RoutedEventArgs e)

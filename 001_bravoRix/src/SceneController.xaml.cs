@@ -59,6 +59,19 @@ namespace bravoRix
             // them.
             this.InitializeComponent();
 
+            // The switch state and RC setting function boxes list the same raw values as
+            // RemoteControl's keys. The items and their texts are set ahead of TryInitialize,
+            // which derives the default texts from them.
+            ParameterComboBox[] switchStates = { comboBoxSzene1SwitchState, comboBoxSzene2SwitchState, comboBoxSzene3SwitchState, comboBoxSzene4SwitchState, comboBoxSzene5SwitchState, comboBoxSzene6SwitchState, comboBoxSzene7SwitchState, comboBoxSzene8SwitchState };
+            ParameterComboBox[] rcSettingFunctions = { comboBoxSzene1RcSettingFunction, comboBoxSzene2RcSettingFunction, comboBoxSzene3RcSettingFunction, comboBoxSzene4RcSettingFunction, comboBoxSzene5RcSettingFunction, comboBoxSzene6RcSettingFunction, comboBoxSzene7RcSettingFunction, comboBoxSzene8RcSettingFunction };
+            for (int scene = 0; scene < switchStates.Length; scene++)
+            {
+                DevicePlugInWindow.AddValueItems(switchStates[scene], RemoteControl.SwitchStateMaxItemValue);
+                DevicePlugInWindow.AddValueItems(rcSettingFunctions[scene], RemoteControl.RcSettingFunctionMaxItemValue);
+                DevicePlugInWindow.SetContentForComboBoxItems(ref switchStates[scene]);
+                DevicePlugInWindow.SetContentForComboBoxItems(ref rcSettingFunctions[scene]);
+            }
+
             _constLonMarkObjectBaseName = baseName;
             _lonMarkObjectInfoCollection = lonMarkObjectInfoCollection;
             _windowBase = windowBase;
@@ -1608,6 +1621,15 @@ namespace bravoRix
 
         private void opdParameter_ParameterValueChanged(object sender, ParameterValueChangedEventArgs e)
         {
+            // Only user edits are reported, with the pending value, so the window can enable
+            // Write.
+            if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)
+            {
+                ValueChangedEventArgs eventArg = new ValueChangedEventArgs();
+                eventArg.OpdParameterName = e.Parameter.Name;
+                eventArg.Value = e.Parameter.ValueDoublePending;
+                this.OnValueChanged(eventArg);
+            }
         }
 
         /// <summary>
