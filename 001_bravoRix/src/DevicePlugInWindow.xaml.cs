@@ -534,16 +534,9 @@ namespace bravoRix
                     }
                     else if (configProperty.IsLnsValueAvailable && configProperty.DeviceAvailable)
                     {
-                        // LNS -> device: LnsConfigProperty has no device write, so set the device
-                        // data point directly.
-                        try
-                        {
-                            configProperty.DataPointDevice.RawValue = (object)configProperty.ValueCurrent;
-                        }
-                        catch (Exception ex)
-                        {
-                            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.DevicePlugInWindowTraceId, "Write to device of '{0}' failed. Error message: {1}", configProperty.Name, ex.Message);
-                        }
+                        // LNS -> device: the normal data point writes the database and the device.
+                        configProperty.ValuePending = (byte[])configProperty.ValueCurrent.Clone();
+                        configProperty.WriteValue(false, false);
                         configProperty.ReadValueFromDevice();
                     }
                 }

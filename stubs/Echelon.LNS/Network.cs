@@ -239,6 +239,8 @@ namespace Echelon.LNS.Interop
     /// <summary>
     /// An in-memory config property. Each array element holds two raw values of ByteLength
     /// bytes: the LNS database value (source 0) and the device value (source 1), zero at first.
+    /// As in LNS, writing a source-0 data point sets both, and a source-1 data point is
+    /// read-only; SetRawValue sets one slot alone, for building stand-in data.
     /// </summary>
     public class ConfigProperty : LcaConfigProperty
     {
@@ -279,7 +281,9 @@ namespace Echelon.LNS.Interop
         public object GetDataPoint(short arrayIndex, short dataSource)
         {
             CheckSlot(arrayIndex, dataSource);
-            return new DataPoint(_values[dataSource], arrayIndex);
+            return dataSource == 0
+                ? new DataPoint(_values[0], arrayIndex, _values[1], false)
+                : new DataPoint(_values[1], arrayIndex, null, true);
         }
 
         /// <summary>A copy of the raw value of one element (0 = database, 1 = device).</summary>
@@ -293,7 +297,7 @@ namespace Echelon.LNS.Interop
         public void SetRawValue(int arrayIndex, int dataSource, byte[] value)
         {
             CheckSlot(arrayIndex, dataSource);
-            new DataPoint(_values[dataSource], arrayIndex).RawValue = value;
+            new DataPoint(_values[dataSource], arrayIndex, null, false).RawValue = value;
         }
 
         private void CheckSlot(int arrayIndex, int dataSource)
@@ -311,13 +315,16 @@ namespace Echelon.LNS.Interop
 
     /// <summary>
     /// An in-memory data point over one raw-value slot. RawValue reads give a copy; writes
-    /// must be a byte[] (of the slot's length when the point belongs to a config property).
+    /// must be a byte[] (of the slot's length when the point belongs to a config property), go
+    /// to the mirrored slot too if there is one, and throw on a read-only point.
     /// </summary>
     public class DataPoint : LcaDataPoint
     {
         private readonly byte[][] _store;
         private readonly int _slot;
         private readonly bool _fixedLength;
+        private readonly byte[][] _mirror;
+        private readonly bool _readOnly;
 
         /// <summary>A stand-alone data point (as an NV's), with an empty raw value and Value 0.0.</summary>
         public DataPoint()
@@ -328,11 +335,13 @@ namespace Echelon.LNS.Interop
             Value = 0.0;
         }
 
-        internal DataPoint(byte[][] store, int slot)
+        internal DataPoint(byte[][] store, int slot, byte[][] mirror, bool readOnly)
         {
             _store = store;
             _slot = slot;
             _fixedLength = true;
+            _mirror = mirror;
+            _readOnly = readOnly;
             Value = 0.0;
         }
 
@@ -341,6 +350,10 @@ namespace Echelon.LNS.Interop
             get { return _store[_slot].Clone(); }
             set
             {
+                if (_readOnly)
+                {
+                    throw new InvalidOperationException("The data point is read-only.");
+                }
                 byte[] bytes = value as byte[];
                 if (bytes == null)
                 {
@@ -351,6 +364,10 @@ namespace Echelon.LNS.Interop
                     throw new ArgumentException("RawValue must be " + _store[_slot].Length + " bytes long.", "value");
                 }
                 _store[_slot] = (byte[])bytes.Clone();
+                if (_mirror != null)
+                {
+                    _mirror[_slot] = (byte[])bytes.Clone();
+                }
             }
         }
 
