@@ -100,7 +100,6 @@ namespace bravoRix
                 return false;
             }
 
-            // As in the siblings, true also when the base name is not in the collection.
             return true;
         }
 
@@ -125,8 +124,9 @@ namespace bravoRix
             bool ret = false;
 
             //LMO holen
+            // A missing LonMark object fails TryInitialize.
             try { lmoInfo = _lonMarkObjectInfoCollection[_constLonMarkObjectBaseName]; }
-            catch { lmoInfo = null; }
+            catch { lmoInfo = null; throw; }
 
             if (lmoInfo != null)
             {

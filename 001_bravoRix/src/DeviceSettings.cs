@@ -418,7 +418,7 @@ namespace bravoRix
         {
             // Copies one block's value change to each ticked sibling of the same kind, found by
             // reference equality of the sender with the fields. Only boxes whose IsChecked is true
-            // count. Occupancy sensor, presence light sensor, scene panel and scene controller
+            // count, and a sibling whose initialization failed (null) is skipped. Occupancy sensor, presence light sensor, scene panel and scene controller
             // have no siblings and copy nothing.
             if (sender is LightSensor)
             {
@@ -428,33 +428,33 @@ namespace bravoRix
                     // Window's own box is the ticked, disabled source box.
                     if ((this.checkBoxLightSensorMid.IsChecked == true) && (this.checkBoxLightSensorMid.IsChecked.HasValue == true))
                     {
-                        _lightSensorMid.ChangeOpdParameterValue(e);
+                        _lightSensorMid?.ChangeOpdParameterValue(e);
                     }
                     if ((this.checkBoxLightSensorInner.IsChecked == true) && (this.checkBoxLightSensorInner.IsChecked.HasValue == true))
                     {
-                        _lightSensorInner.ChangeOpdParameterValue(e);
+                        _lightSensorInner?.ChangeOpdParameterValue(e);
                     }
                 }
                 else if (sender == _lightSensorMid)
                 {
                     if ((this.checkBoxLightSensorWindow.IsChecked == true) && (this.checkBoxLightSensorWindow.IsChecked.HasValue == true))
                     {
-                        _lightSensorWindow.ChangeOpdParameterValue(e);
+                        _lightSensorWindow?.ChangeOpdParameterValue(e);
                     }
                     if ((this.checkBoxLightSensorInner.IsChecked == true) && (this.checkBoxLightSensorInner.IsChecked.HasValue == true))
                     {
-                        _lightSensorInner.ChangeOpdParameterValue(e);
+                        _lightSensorInner?.ChangeOpdParameterValue(e);
                     }
                 }
                 else if (sender == _lightSensorInner)
                 {
                     if ((this.checkBoxLightSensorWindow.IsChecked == true) && (this.checkBoxLightSensorWindow.IsChecked.HasValue == true))
                     {
-                        _lightSensorWindow.ChangeOpdParameterValue(e);
+                        _lightSensorWindow?.ChangeOpdParameterValue(e);
                     }
                     if ((this.checkBoxLightSensorMid.IsChecked == true) && (this.checkBoxLightSensorMid.IsChecked.HasValue == true))
                     {
-                        _lightSensorMid.ChangeOpdParameterValue(e);
+                        _lightSensorMid?.ChangeOpdParameterValue(e);
                     }
                 }
             }
@@ -466,33 +466,33 @@ namespace bravoRix
                 {
                     if ((this.checkBoxOccupancyControler2.IsChecked == true) && (this.checkBoxOccupancyControler2.IsChecked.HasValue == true))
                     {
-                        _occupancyController2.ChangeOpdParameterValue(e);
+                        _occupancyController2?.ChangeOpdParameterValue(e);
                     }
                     if ((this.checkBoxOccupancyControler3.IsChecked == true) && (this.checkBoxOccupancyControler3.IsChecked.HasValue == true))
                     {
-                        _occupancyController3.ChangeOpdParameterValue(e);
+                        _occupancyController3?.ChangeOpdParameterValue(e);
                     }
                 }
                 else if (sender == _occupancyController2)
                 {
                     if ((this.checkBoxOccupancyControler1.IsChecked == true) && (this.checkBoxOccupancyControler1.IsChecked.HasValue == true))
                     {
-                        _occupancyController1.ChangeOpdParameterValue(e);
+                        _occupancyController1?.ChangeOpdParameterValue(e);
                     }
                     if ((this.checkBoxOccupancyControler3.IsChecked == true) && (this.checkBoxOccupancyControler3.IsChecked.HasValue == true))
                     {
-                        _occupancyController3.ChangeOpdParameterValue(e);
+                        _occupancyController3?.ChangeOpdParameterValue(e);
                     }
                 }
                 else if (sender == _occupancyController3)
                 {
                     if ((this.checkBoxOccupancyControler1.IsChecked == true) && (this.checkBoxOccupancyControler1.IsChecked.HasValue == true))
                     {
-                        _occupancyController1.ChangeOpdParameterValue(e);
+                        _occupancyController1?.ChangeOpdParameterValue(e);
                     }
                     if ((this.checkBoxOccupancyControler2.IsChecked == true) && (this.checkBoxOccupancyControler2.IsChecked.HasValue == true))
                     {
-                        _occupancyController2.ChangeOpdParameterValue(e);
+                        _occupancyController2?.ChangeOpdParameterValue(e);
                     }
                 }
             }
@@ -503,14 +503,14 @@ namespace bravoRix
                 {
                     if ((this.checkBoxConstantLightControler2.IsChecked == true) && (this.checkBoxConstantLightControler2.IsChecked.HasValue == true))
                     {
-                        _constantLightController2.ChangeOpdParameterValue(e);
+                        _constantLightController2?.ChangeOpdParameterValue(e);
                     }
                 }
                 else if (sender == _constantLightController2)
                 {
                     if ((this.checkBoxConstantLightControler1.IsChecked == true) && (this.checkBoxConstantLightControler1.IsChecked.HasValue == true))
                     {
-                        _constantLightController1.ChangeOpdParameterValue(e);
+                        _constantLightController1?.ChangeOpdParameterValue(e);
                     }
                 }
             }
@@ -520,14 +520,14 @@ namespace bravoRix
                 {
                     if ((this.checkBoxRemoteControler2.IsChecked == true) && (this.checkBoxRemoteControler2.IsChecked.HasValue == true))
                     {
-                        _remoteControl2.ChangeOpdParameterValue(e);
+                        _remoteControl2?.ChangeOpdParameterValue(e);
                     }
                 }
                 else if (sender == _remoteControl2)
                 {
                     if ((this.checkBoxRemoteControler1.IsChecked == true) && (this.checkBoxRemoteControler1.IsChecked.HasValue == true))
                     {
-                        _remoteControl1.ChangeOpdParameterValue(e);
+                        _remoteControl1?.ChangeOpdParameterValue(e);
                     }
                 }
             }

@@ -117,9 +117,6 @@ namespace bravoRix
                 return false;
             }
 
-            // Also returns true when the base name is not in the collection, because
-            // SetLnsConfigProperties then does nothing and leaves every control without a
-            // parameter.
             return true;
         }
 
@@ -146,8 +143,9 @@ namespace bravoRix
             bool ret = false;
 
             //LMO holen
+            // A missing LonMark object fails TryInitialize.
             try { lmoInfo = _lonMarkObjectInfoCollection[_constLonMarkObjectBaseName]; }
-            catch { lmoInfo = null; }
+            catch { lmoInfo = null; throw; }
 
             // Each property below is looked up on its own; a missing one is only logged and its
             // controls stay unbound while the others are still set up.
@@ -532,8 +530,16 @@ namespace bravoRix
                 {
                     throw;
                 }
-
-                _windowBase.SetApplicationCursorArrow();
+                finally
+                {
+                    // A failed write or read must not leave the wait cursor or the suppression on.
+                    numUpDownLuxValue.Parameter.SuppressParameterValueChangedEvent = false;
+                    if (numUpDownRoomCorrectionFactor.Parameter != null)
+                    {
+                        numUpDownRoomCorrectionFactor.Parameter.SuppressParameterValueChangedEvent = false;
+                    }
+                    _windowBase.SetApplicationCursorArrow();
+                }
             }
         }
 
@@ -625,7 +631,11 @@ namespace bravoRix
 
             string roomCorrectionFactor = string.Empty;
 
-            roomCorrectionFactor = this.numUpDownRoomCorrectionFactor.Parameter.ValueDoubleCurrent.ToString();
+            // Without a bound room correction property the factor stays empty.
+            if (this.numUpDownRoomCorrectionFactor.Parameter != null)
+            {
+                roomCorrectionFactor = this.numUpDownRoomCorrectionFactor.Parameter.ValueDoubleCurrent.ToString();
+            }
 
             return roomCorrectionFactor;
         }

@@ -202,13 +202,13 @@ namespace bravoRix
 
             try
             {
-                // A missing base name is caught and turned into null. In that case no parameter is
-                // built and no control is bound, yet TryInitialize still returns true.
+                // A missing base name is passed on, so TryInitialize traces it and returns false.
                 lonMarkObjectInfo = _lonMarkObjectInfoCollection[_constLonMarkObjectBaseName];
             }
             catch
             {
                 lonMarkObjectInfo = null;
+                throw;
             }
             if (lonMarkObjectInfo != null)
             {

@@ -158,7 +158,6 @@ namespace bravoRix
                 return false;
             }
 
-            // As in the siblings, true also when the base name is not in the collection.
             return true;
         }
 
@@ -184,8 +183,9 @@ namespace bravoRix
             LonMarkObjectInfo lmoInfo = null;
 
             //LMO holen
+            // A missing LonMark object fails TryInitialize.
             try { lmoInfo = _lonMarkObjectInfoCollection[_constLonMarkObjectBaseName]; }
-            catch { lmoInfo = null; }
+            catch { lmoInfo = null; throw; }
 
             if (lmoInfo != null)
             {

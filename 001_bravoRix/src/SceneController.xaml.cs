@@ -115,9 +115,9 @@ namespace bravoRix
         {
             // The constructor only stores references, so this must be called before the page shows
             // any values. It returns false when either reference is null or when anything in
-            // Initialize throws; only the exception message is traced. True only means Initialize
-            // ran to the end. That still happens when the LonMark object is not in the collection
-            // or some scene properties were not found.
+            // Initialize throws, as when the LonMark object is not in the collection; only the
+            // exception message is traced. True only means Initialize ran to the end. That still
+            // happens when some scene properties were not found.
             Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "{0} begin initialization", _constLonMarkObjectBaseName);
             try
             {
@@ -170,14 +170,15 @@ namespace bravoRix
             //zuerst muss das LonMarkObjektInfo-Objekt gesucht werden, wobei nur der Basename angegeben wird
             try
             {
-                // A throwing indexer is handled the same as a missing entry. Either way nothing
-                // below runs: no control gets a Parameter, the collections on the LonMark object
-                // are left untouched, and no trace is written here.
+                // A throwing indexer is passed on, so TryInitialize traces it and returns false;
+                // no control gets a Parameter and the collections on the LonMark object are left
+                // untouched.
                 lonMarkObjectInfo = _lonMarkObjectInfoCollection[_constLonMarkObjectBaseName];
             }
             catch
             {
                 lonMarkObjectInfo = null;
+                throw;
             }
             if (lonMarkObjectInfo != null)
             {

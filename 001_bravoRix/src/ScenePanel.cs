@@ -190,8 +190,8 @@ namespace bravoRix
             OpdParameter iOpdParameter = null;
             bool check = false;
 
-            // A failed lookup by base name is treated the same as a missing entry, so the whole
-            // panel is skipped without an error trace.
+            // A failed lookup by base name is passed on, so TryInitialize traces it and returns
+            // false.
             try
             {
                 iLonMarkObjectInfo = _lonMarkObjectInfoCollection[_constLonMarkObjectBaseName];
@@ -199,6 +199,7 @@ namespace bravoRix
             catch
             {
                 iLonMarkObjectInfo = null;
+                throw;
             }
 
             if (iLonMarkObjectInfo != null)
@@ -425,6 +426,7 @@ namespace bravoRix
 
                     string invalidString = Declarations.GlobalConfiguration.GetLanguageTextByKey("comboBoxItem.Content.Invalid");
                     this.checkBoxKeyScene1.Content = invalidString;
+                    this.checkBoxKeyScene2.Content = invalidString;
 
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Verbose,
