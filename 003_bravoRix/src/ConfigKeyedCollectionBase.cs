@@ -283,7 +283,7 @@ namespace bravoRix
             // check if an error occurred while processing
             if (error)
             {
-                trace(new TraceEventArgs(TraceEventType.Warning, (int)Event.ConfigKeyedCollectionBase, string.Format("While reading in the values of element '{0}' the following error have been recognised:\r\n" + result, itemElement.Name)));
+                trace(new TraceEventArgs(TraceEventType.Warning, (int)Event.ConfigKeyedCollectionBase, string.Format("While reading in the values of element '{0}' the following error have been recognised:\r\n{1}", itemElement.Name, result)));
                 return false;
             }
             // check if key already exists in collection
@@ -302,7 +302,7 @@ namespace bravoRix
             }
             else
             {
-                trace(new TraceEventArgs(TraceEventType.Warning, (int)Event.ConfigKeyedCollectionBase, string.Format("element '{0}' with key '{1}' is not consistent:\r\n" + result, itemElement.Name, GetKeyForItem(itemObjectToFill))));
+                trace(new TraceEventArgs(TraceEventType.Warning, (int)Event.ConfigKeyedCollectionBase, string.Format("element '{0}' with key '{1}' is not consistent:\r\n{2}", itemElement.Name, GetKeyForItem(itemObjectToFill), result)));
                 return false;
             }
         }
@@ -345,9 +345,8 @@ namespace bravoRix
                 return false;
             }
 
-            // write collection entries
-            WriteCollectionEntries(doc, itemElement);
-            return true;
+            // write collection entries; a failed entry fails the collection
+            return WriteCollectionEntries(doc, itemElement);
         }
 
         /// <summary>
@@ -355,8 +354,9 @@ namespace bravoRix
         /// </summary>
         /// <param name="doc"> XmlDocument</param>
         /// <param name="collectionElement">XML element containing collection elements</param>
-        private void WriteCollectionEntries(XmlDocument doc, XmlElement collectionElement)
+        private bool WriteCollectionEntries(XmlDocument doc, XmlElement collectionElement)
         {
+            bool written = true;
             int count = this.Count;
             TItem itemObject;
             itemObject = default(TItem);
@@ -384,7 +384,12 @@ namespace bravoRix
                 {
                     error = true;
                 }
+                if (error)
+                {
+                    written = false;
+                }
             }
+            return written;
         }
 
         /// <summary>

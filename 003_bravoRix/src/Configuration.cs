@@ -475,13 +475,13 @@ namespace bravoRix
                 // Check children in collections
                 switch (typeName)
                 {
-                    // Each item is cast to Visual, so these collections are expected to contain
-                    // visual elements rather than data objects.
+                    // Items that are not visual elements, such as strings or data objects, give
+                    // null and are skipped.
                     case "ComboBox":
                         System.Windows.Controls.ComboBox cb = (System.Windows.Controls.ComboBox)feElement;
                         for (int i = 0; i < cb.Items.Count; i++)
                         {
-                            visualChild = (Visual)cb.Items[i];
+                            visualChild = cb.Items[i] as Visual;
                             ResourcesToVisual(visualChild, prefix, toolTipStyle);
                         }
                         break;
@@ -489,7 +489,7 @@ namespace bravoRix
                         System.Windows.Controls.Menu m = (System.Windows.Controls.Menu)feElement;
                         for (int i = 0; i < m.Items.Count; i++)
                         {
-                            visualChild = (Visual)m.Items[i];
+                            visualChild = m.Items[i] as Visual;
                             ResourcesToVisual(visualChild, prefix, toolTipStyle);
                         }
                         break;
@@ -497,7 +497,7 @@ namespace bravoRix
                         System.Windows.Controls.ContextMenu cm = (System.Windows.Controls.ContextMenu)feElement;
                         for (int i = 0; i < cm.Items.Count; i++)
                         {
-                            visualChild = (Visual)cm.Items[i];
+                            visualChild = cm.Items[i] as Visual;
                             ResourcesToVisual(visualChild, prefix, toolTipStyle);
                         }
                         break;
@@ -505,7 +505,7 @@ namespace bravoRix
                         System.Windows.Controls.MenuItem mi = (System.Windows.Controls.MenuItem)feElement;
                         for (int i = 0; i < mi.Items.Count; i++)
                         {
-                            visualChild = (Visual)mi.Items[i];
+                            visualChild = mi.Items[i] as Visual;
                             ResourcesToVisual(visualChild, prefix, toolTipStyle);
                         }
                         break;

@@ -837,10 +837,8 @@ namespace bravoRix
             if (GlobalConfiguration != null)
             {
                 string standardString = GlobalConfiguration.GetLanguageTextByKey("Message.StandardExceptionText", true);
-                // The message is joined into the pattern before String.Format runs. Any braces
-                // inside errorMessage are therefore read as format placeholders and can make the
-                // call throw.
-                string fullString = string.Format(errorMessage + " \n{0}", standardString);
+                // The message is an argument, not part of the pattern, so braces in it stay text.
+                string fullString = string.Format("{0} \n{1}", errorMessage, standardString);
 
                 exceptionText = fullString;
             }

@@ -36,7 +36,8 @@ namespace bravoRix
       // The localized filter must hold "text|pattern" pairs, or setting Filter throws
       // ArgumentException.
       dialog.Filter = _configuration.GetLanguageTextByKey(_keyFilter);
-      dialog.InitialDirectory = FileSupport.GetFolderMyDocuments();
+      // The folder handed in, such as the last one chosen, or My Documents when none is given.
+      dialog.InitialDirectory = String.IsNullOrEmpty(directory) ? FileSupport.GetFolderMyDocuments() : directory;
       dialog.OverwritePrompt = true;        // Warn anytime overwriting a file
       dialog.Title = _configuration.GetLanguageTextByKey(_keySaveFileDialogTitel);
       if (ownerWindow != null)
@@ -71,7 +72,8 @@ namespace bravoRix
       dialog.CheckFileExists = true;        // The file must exist 
       dialog.DefaultExt = _configuration.GetLanguageTextByKey(_keyDefaultExt);
       dialog.Filter = _configuration.GetLanguageTextByKey(_keyFilter);
-      dialog.InitialDirectory = FileSupport.GetFolderMyDocuments();
+      // The folder handed in, such as the last one chosen, or My Documents when none is given.
+      dialog.InitialDirectory = String.IsNullOrEmpty(directory) ? FileSupport.GetFolderMyDocuments() : directory;
       dialog.Multiselect = false;            // Select only one file
       dialog.Title = _configuration.GetLanguageTextByKey(_keyOpenFileDialogTitel);
 

@@ -246,8 +246,8 @@ namespace bravoRix
                         try
                         {
                             _DataPoint.RawValue = (Object)_ValuePending;
-                            // Reads back after the write so current and pending match again. This
-                            // only takes effect if IsValueReadPending is still true.
+                            // Reads back after the write so current and pending match again.
+                            _isValueReadPending = true;
                             ReadValue();
                         }
                         catch (Exception Ex)

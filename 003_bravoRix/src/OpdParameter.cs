@@ -909,12 +909,10 @@ using System.Collections;
                 }
 
                 byte[] parameterByteField = new byte[GetByteArraySizeForBitLength(bitLength)];
-                // The setter below compares the loaded bits with this zero-filled array, not with
-                // the previous pending value.
-                _valuePending = new byte[GetByteArraySizeForBitLength(bitLength)];
 
                 parameterBitField.CopyTo(parameterByteField, 0);
 
+                // The setter compares the loaded bits with the previous pending value.
                 this.ValuePending = parameterByteField;
             }
             else

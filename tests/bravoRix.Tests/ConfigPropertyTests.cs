@@ -39,6 +39,7 @@ namespace bravoRix.Tests
             configProperty.ValuePending[2] = 200;
             Assert.True(configProperty.UpdateRequired);
             configProperty.WriteValue(true, false);
+            Assert.False(configProperty.UpdateRequired);
             configProperty.IsValueReadPending = true;
             configProperty.ReadValue();
 

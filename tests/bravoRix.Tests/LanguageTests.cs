@@ -27,6 +27,16 @@ namespace bravoRix.Tests
         }
 
         [Fact]
+        public void StandardExceptionTextKeepsBracesOfTheMessage()
+        {
+            TestSupport.OpenConfiguration();
+
+            string text = Declarations.GetStandardExceptionString("List<{T}> failed");
+
+            Assert.Equal("List<{T}> failed \nIf this problem persists, please contact bravoRix support.", text);
+        }
+
+        [Fact]
         public void LanguageFileWithWrongGuidIsSkipped()
         {
             string folder = TestSupport.NewFolder();
