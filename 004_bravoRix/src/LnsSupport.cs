@@ -86,8 +86,8 @@ namespace bravoRix
         /// <summary>
         /// Finds an existing template by program id, or locates a matching XIF, converts it and
         /// imports it. Returns null when the name is blank, when the user gives up, or when the
-        /// import fails; an existing template is renamed if needed and also yields null, since
-        /// templateAdded stays false.
+        /// import fails; an existing template is renamed if needed and returned like an imported
+        /// one.
         /// </summary>
         private LcaDeviceTemplate AddDeviceTemplate(ref LcaSystem system, PluginCommand plugInCommand, string searchDirectory)
 {
@@ -137,6 +137,7 @@ namespace bravoRix
 	            {
                     lcaDeviceTemplate.Name = objectName;
 	            }
+                templateAdded = true;
             }
 	        else
 	        {
@@ -306,26 +307,30 @@ namespace bravoRix
 			        }
 
 			        // create the xfb file
-                    Process proc = new System.Diagnostics.Process();
-			        proc.StartInfo.FileName = lonMarkBinPath;
-                    proc.StartInfo.Arguments = "\"" + xifFilePath + "\" \"" + folder + nameOnly + ".xfb\"";
+                    using (Process proc = new System.Diagnostics.Process())
+                    {
+                        proc.StartInfo.FileName = lonMarkBinPath;
+                        proc.StartInfo.Arguments = "\"" + xifFilePath + "\" \"" + folder + nameOnly + ".xfb\"";
 
-			        proc.StartInfo.UseShellExecute = false;
-			        proc.StartInfo.CreateNoWindow = true;
-			        // Standard output is redirected and only read after exit; a large amount of
-			        // output could fill the pipe before WaitForExit returns.
-			        proc.StartInfo.RedirectStandardOutput = true;
+                        proc.StartInfo.UseShellExecute = false;
+                        proc.StartInfo.CreateNoWindow = true;
+                        // Standard output is redirected and read to its end before waiting for exit,
+                        // so a full pipe cannot block the converter.
+                        proc.StartInfo.RedirectStandardOutput = true;
 
-			        proc.Start();
-			        proc.WaitForExit();
-			        string standardOutputFromResourceCompilerProgram = proc.StandardOutput.ReadToEnd();
+                        proc.Start();
+                        string standardOutputFromResourceCompilerProgram = proc.StandardOutput.ReadToEnd();
+                        proc.WaitForExit();
+                    }
 		        }
 
                 try
                 {
-		        // If Add throws, lcaDeviceTemplate stays null and the Import call below throws a
-		        // NullReferenceException, which is not a COMException and is not caught here.
-		        lcaDeviceTemplate = lcaDeviceTemplates.Add(plugInCommand.DeviceTemplateName, Convert.ToInt16(1));
+		        // Added under the unique name, so a template of another program id that holds
+		        // the requested name is left alone. If Add still throws, lcaDeviceTemplate stays
+		        // null and the Import call below throws a NullReferenceException, which is not a
+		        // COMException and is not caught here.
+		        lcaDeviceTemplate = lcaDeviceTemplates.Add(objectName, Convert.ToInt16(1));
                 }
                 catch { }
 
@@ -406,9 +411,9 @@ namespace bravoRix
                     {
                         Dialog(this, msgBoxEvtArgs);
                     }
-                    // The partly added template is removed by name so that no empty template is
-                    // left behind.
-                    lcaDeviceTemplates.Remove(plugInCommand.DeviceTemplateName);
+                    // The partly added template is removed by the name it was added under, so
+                    // that no empty template is left behind.
+                    lcaDeviceTemplates.Remove(objectName);
                     templateAdded = false;
                 }
                 else
@@ -419,8 +424,8 @@ namespace bravoRix
 
             if (DeviceTemplateAdded != null)
 	        {
-				// Raised for both the found and the imported case; Added is true only after a
-				// successful import.
+				// Raised for both the found and the imported case; Added is true for a found
+				// template and after a successful import.
 				DeviceTemplateAdded(this, new LnsDeviceTemplateAddedEventArgs(lcaDeviceTemplate, plugInCommand, templateAdded));
 			}
 
@@ -671,6 +676,13 @@ namespace bravoRix
 	        catch
 	        {
 	        }
+	        finally
+	        {
+		        if (registry != null)
+		        {
+			        registry.Close();
+		        }
+	        }
 
 	        return strLonWorksPath;
         }
@@ -723,11 +735,11 @@ namespace bravoRix
 
 		        if (compAppFound == false)
 		        {
-			        // Without a name nothing is added, and compApp is left as the last item
-			        // scanned in the loop; capAdded=false keeps it from being changed.
+			        // Without a name nothing is added, and no app is returned or reported.
 			        if (string.IsNullOrWhiteSpace(capName))
 			        {
 				        capAdded = false;
+				        compApp = null;
 			        }
 			        else
 			        {
@@ -740,6 +752,7 @@ namespace bravoRix
                         catch 
                         {
 				            capAdded = false;
+				            compApp = null;
 			            }
 			        }
 		        }
