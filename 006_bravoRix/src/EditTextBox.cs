@@ -30,7 +30,7 @@ namespace bravoRix
         /// </summary>
         private static Type GetOwnType()
         {
-            return typeof(ParameterComboBox);
+            return typeof(EditTextBox);
         }
         #endregion
 

@@ -90,7 +90,8 @@ namespace bravoRix
         #region Events
         /// <summary>
         /// Every selection change, including ones made by SetItemByValue, writes the item value
-        /// back to the parameter as pending, so selecting programmatically is not read-only.
+        /// back to the parameter as pending, except for a UserDefined item, so selecting
+        /// programmatically is not read-only.
         /// </summary>
         protected override void OnSelectionChanged(System.Windows.Controls.SelectionChangedEventArgs e)
         {
@@ -102,9 +103,13 @@ namespace bravoRix
             {
                 if (this.Parameter != null)
                 {
-                    // Any item type writes its Value here, so a UserDefined or Invalid item pushes
-                    // its own Value as the pending value.
-                    this.Parameter.ValueDoublePending = item.Value;
+                    // Value and Invalid items push their Value as the pending value. A UserDefined
+                    // item only stands for a value that is not listed, as SetItemByValue selects
+                    // it, so its placeholder Value is not written.
+                    if (item.ItemType != ParameterComboBoxItem.ParameterComboBoxItemTypes.UserDefined)
+                    {
+                        this.Parameter.ValueDoublePending = item.Value;
+                    }
                 }
                 else if (this.ParameterNumUpDown != null)
                 {
