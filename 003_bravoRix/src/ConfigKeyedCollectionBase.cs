@@ -354,6 +354,7 @@ namespace bravoRix
         /// </summary>
         /// <param name="doc"> XmlDocument</param>
         /// <param name="collectionElement">XML element containing collection elements</param>
+        /// <returns>false if an entry could not be written, else true</returns>
         private bool WriteCollectionEntries(XmlDocument doc, XmlElement collectionElement)
         {
             bool written = true;
