@@ -61,7 +61,7 @@ namespace bravoRix
             DevicePlugInWindow.SetContentForComboBoxItems(ref this.comboBoxMinInterval);
             DevicePlugInWindow.SetContentForComboBoxItems(ref this.comboBoxHeartbeat);
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} created", baseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} created", baseName);
         }
 
         #region Funktionen & Prozeduren
@@ -90,7 +90,7 @@ namespace bravoRix
         {
             bool isInitialize = false;
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} begin initialization", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} begin initialization", _constLonMarkObjectBaseName);
             
             try
             {
@@ -102,18 +102,18 @@ namespace bravoRix
                     Initialize();
                     
                     //Erfolg loggen
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} initialization succeed", _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} initialization succeed", _constLonMarkObjectBaseName);
                 }
                 else
                 {
                     //Fehler loggen
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "{0} initialization failed. Objekt (_lonMarkObjectInfoCollection or _windowBase) not found", _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "{0} initialization failed. Objekt (_lonMarkObjectInfoCollection or _windowBase) not found", _constLonMarkObjectBaseName);
                     return false;
                 }
             }
             catch (Exception ex)
             {
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "{0} initialization failed. Error message: {1}", _constLonMarkObjectBaseName, ex.Message);
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "{0} initialization failed. Error message: {1}", _constLonMarkObjectBaseName, ex.Message);
                 return false;
             }
 
@@ -160,7 +160,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTfieldCalib.Text");
                 if (ret == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     #region OpdParameter
                     //OpdParameter für die Config-Property "field calibration" Kanal 0
@@ -181,7 +181,7 @@ namespace bravoRix
                     numUpDownLuxValue.GotFocus += new RoutedEventHandler(GotFocus_Event);
                     #endregion OpdParameter
                 }
-                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
+                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
                 #endregion Config-Property "field calibration" Kanal 0
 
                 #region Config-Property "Reflectivity room"
@@ -191,7 +191,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.UCPTreflection.Text");
                 if (ret == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     #region OpdParameter Reflection Room
                     //OpdParameter für die Config-Property 
@@ -232,7 +232,7 @@ namespace bravoRix
                     #endregion OpdParameter
                     lnsConfigProperties.Add(lnsConfigProperty);
                 }
-                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
+                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
                 #endregion Config-Property "Reflectivity room"
 
                 #region Config-Property "max send heartbeat"
@@ -242,7 +242,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTmaxSendTime.Text");
                 if (ret == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     #region OpdParameter max send heartbeat
                     //OpdParameter für die Config-Property 
@@ -278,7 +278,7 @@ namespace bravoRix
                     #endregion OpdParameter
                     lnsConfigProperties.Add(lnsConfigProperty);
                 }
-                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
+                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
                 #endregion Config-Property "max send heartbeat"
 
                 #region Config-Property "min delta level"
@@ -288,7 +288,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTminDeltaLevel.Text");
                 if (ret == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     #region OpdParameter min delta level
                     //OpdParameter für die Config-Property 
@@ -320,7 +320,7 @@ namespace bravoRix
                     #endregion OpdParameter
                     lnsConfigProperties.Add(lnsConfigProperty);
                 }
-                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
+                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
                 #endregion Config-Property "min delta level"
 
                 #region Config-Property "min send time"
@@ -330,7 +330,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("lightSensor1010.ParameterDescription.SCPTminSendTime.Text");
                 if (ret == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     #region OpdParameter min send time
                     //OpdParameter für die Config-Property 
@@ -364,7 +364,7 @@ namespace bravoRix
                     #endregion OpdParameter
                     lnsConfigProperties.Add(lnsConfigProperty);
                 }
-                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
+                else { Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name); }
                 #endregion Config-Property "min send time"
                 
                 //aktuellen LuxWert holen
@@ -412,7 +412,7 @@ namespace bravoRix
             }
 
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} Loaded", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} Loaded", _constLonMarkObjectBaseName);
         }
 
         private void GotFocus_Event(object sender, RoutedEventArgs e)
@@ -585,7 +585,7 @@ namespace bravoRix
         /// </summary>
         internal void ConditioningControls()
         {
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} ConditioningControls", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} ConditioningControls", _constLonMarkObjectBaseName);
 
             // Each number control is refreshed before its combo box so the combo box shows the
             // state of the updated number control.
@@ -627,7 +627,7 @@ namespace bravoRix
 
         public string GetRoomCorrectionFactor()
         {
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} GetRoomCorrectionFactor", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} GetRoomCorrectionFactor", _constLonMarkObjectBaseName);
 
             string roomCorrectionFactor = string.Empty;
 
@@ -642,7 +642,7 @@ namespace bravoRix
 
         public string GetReferenceLuxValue()
         {
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} GetReferenceLuxValue", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} GetReferenceLuxValue", _constLonMarkObjectBaseName);
 
             string refLuxValue = string.Empty;
             try
@@ -670,7 +670,7 @@ namespace bravoRix
 
         public string GetCurrentLuxValue()
         {
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, 51, "{0} GetCurrentLuxValue", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} GetCurrentLuxValue", _constLonMarkObjectBaseName);
 
             string currentValue = string.Empty;
 
@@ -729,14 +729,14 @@ namespace bravoRix
                     }
                     else
                     {
-                        Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "{0}: GetNvoLuxLevel: no networkVariable found", this._constLonMarkObjectBaseName);
+                        Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "{0}: GetNvoLuxLevel: no networkVariable found", this._constLonMarkObjectBaseName);
                     }
                 }
                 
             }
             catch
             {
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 51, "{0}: GetNvoLuxLevel: failed", this._constLonMarkObjectBaseName);
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.LightSensorTraceId, "{0}: GetNvoLuxLevel: failed", this._constLonMarkObjectBaseName);
                 
             }
         }

@@ -76,7 +76,7 @@ namespace bravoRix
             DevicePlugInWindow.SetContentForComboBoxItems(ref comboBoxTelegramOptionsNextArea);
             DevicePlugInWindow.SetContentForComboBoxItems(ref comboBoxAdaptiveSwitchOffDelayTime);
 
-            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "{0} created", baseName);
+            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "{0} created", baseName);
         }
         #endregion
 
@@ -86,7 +86,7 @@ namespace bravoRix
         /// </summary>
         public bool TryInitialize()
         {
-            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "{0} begin initialization", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "{0} begin initialization", _constLonMarkObjectBaseName);
             try
             {
                 // Both references must be non-null; otherwise nothing is built and false is
@@ -95,17 +95,17 @@ namespace bravoRix
                 if (_lonMarkObjectInfoCollection != null && _windowBase != null)
                 {
                     Initialize();
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "{0} initialization succeed", _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "{0} initialization succeed", _constLonMarkObjectBaseName);
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "{0} initialization failed. Objekt (_lonMarkObjectInfoCollection or _windowBase) not found", _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "{0} initialization failed. Objekt (_lonMarkObjectInfoCollection or _windowBase) not found", _constLonMarkObjectBaseName);
                     return false;
                 }
             }
             catch (Exception e)
             {
-                Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "{0} initialization failed. Error message: {1}", _constLonMarkObjectBaseName, e.Message);
+                Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "{0} initialization failed. Error message: {1}", _constLonMarkObjectBaseName, e.Message);
                 return false;
             }
             return true;
@@ -116,7 +116,7 @@ namespace bravoRix
         /// </summary>
         public string GetSwitchOffDelayTime()
         {
-            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "{0} GetSwitchOffDelayTime", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "{0} GetSwitchOffDelayTime", _constLonMarkObjectBaseName);
             string returnValue = string.Empty;
             OpdParameter opdParameter = null;
             // This returns an empty string when the spinner or its parameter is missing. To get an
@@ -147,7 +147,7 @@ namespace bravoRix
         /// </summary>
         public string GetAdaptiveState()
         {
-            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "{0} GetAdaptiveState", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "{0} GetAdaptiveState", _constLonMarkObjectBaseName);
             string returnValue = string.Empty;
             OpdParameter opdParameter = null;
             // This combo box has no spinner, so the parameter is read from the combo box itself.
@@ -220,7 +220,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.SCPTholdTime.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     // This name is the key ChangeOpdParameterValue uses to find the parameter, and
                     // it is also the name sent out in ValueChangedEventArgs. It must differ from
@@ -266,7 +266,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -274,7 +274,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTswitchOnDelay.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSwitchOnDelayTime.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -309,7 +309,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -317,7 +317,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTtestMode.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockTestPresence.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -345,7 +345,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -353,7 +353,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTadaptiveDelay.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockAdaptiveSwitchOffDelayTime.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -381,7 +381,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -389,7 +389,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTonOffBehaviourPrime.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockTelegramOptions.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -419,7 +419,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -427,7 +427,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTonOffBehaviourSecond.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockTelegramOptionsNextArea.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -455,7 +455,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -463,7 +463,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTprimeVal.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSwitchOnDimValue.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -494,7 +494,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -502,7 +502,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTscenePrimeOff.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSceneEndPresence.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -529,7 +529,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -537,7 +537,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTscenePrimeOn.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSceneStartPresence.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -563,7 +563,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 lnsConfigProperty = new LnsConfigProperty();
@@ -571,7 +571,7 @@ namespace bravoRix
                 lnsConfigProperty.Description = Declarations.GlobalConfiguration.GetLanguageTextByKey("occupancyController3071.ParameterDescription.UCPTsecondVal.Text");
                 if (getObjektResult == true)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
                     opdParameter = new OpdParameter();
                     opdParameter.Name = Declarations.GetOpdParameterName("occupancyController3071.textBlockSwitchOnDimValueNextArea.Text");
                     opdParameter.ConfigProperty = lnsConfigProperty;
@@ -597,7 +597,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, 52, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Error, Declarations.OccupancyControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 // The collections are attached only after all ten properties have been tried, and
@@ -628,7 +628,7 @@ namespace bravoRix
                         Declarations.GlobalConfiguration.ResourcesToVisual(this, this.Name + ".", (System.Windows.Style)this.TryFindResource("YellowToolTip"));
                         this._isLanguageSet = true;
                         SetHeader();
-                        Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "{0} Loaded", _constLonMarkObjectBaseName);
+                        Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "{0} Loaded", _constLonMarkObjectBaseName);
                     }
                 }
 
@@ -722,7 +722,7 @@ namespace bravoRix
 
         internal void ConditioningControls()
         {
-            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, 52, "{0} ConditioningControls", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(System.Diagnostics.TraceEventType.Verbose, Declarations.OccupancyControllerTraceId, "{0} ConditioningControls", _constLonMarkObjectBaseName);
             // This covers every control bound in SetLnsConfigProperties except the test buttons.
             // Each spinner is refreshed before the combo box linked to it.
             numUpDownSwitchOffDelayTime.UpdateControl();

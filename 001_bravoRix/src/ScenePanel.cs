@@ -55,7 +55,7 @@ namespace bravoRix
 
             Declarations.GlobalTraceSource.TraceEvent(
                 System.Diagnostics.TraceEventType.Verbose,
-                55,
+                Declarations.ScenePanelTraceId,
                 "{0} created",
                 baseName);
         }
@@ -118,7 +118,7 @@ namespace bravoRix
         {
             Declarations.GlobalTraceSource.TraceEvent(
                 System.Diagnostics.TraceEventType.Verbose,
-                55,
+                Declarations.ScenePanelTraceId,
                 "{0} begin initialization",
                 _constLonMarkObjectBaseName);
 
@@ -132,7 +132,7 @@ namespace bravoRix
 
                     Declarations.GlobalTraceSource.TraceEvent(
                         System.Diagnostics.TraceEventType.Verbose,
-                        55,
+                        Declarations.ScenePanelTraceId,
                         "{0} initialization succeed",
                         _constLonMarkObjectBaseName);
                 }
@@ -140,7 +140,7 @@ namespace bravoRix
                 {
                     Declarations.GlobalTraceSource.TraceEvent(
                         System.Diagnostics.TraceEventType.Error,
-                        55,
+                        Declarations.ScenePanelTraceId,
                         "{0} initialization failed. Objekt (_lonMarkObjectInfoCollection or _windowBase) not found",
                         _constLonMarkObjectBaseName);
 
@@ -151,7 +151,7 @@ namespace bravoRix
             {
                 Declarations.GlobalTraceSource.TraceEvent(
                     System.Diagnostics.TraceEventType.Error,
-                    55,
+                    Declarations.ScenePanelTraceId,
                     "{0} initialization failed. Error message: {1}",
                     _constLonMarkObjectBaseName,
                     ex.Message);
@@ -227,7 +227,7 @@ namespace bravoRix
                 {
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Verbose,
-                       55,
+                       Declarations.ScenePanelTraceId,
                        "Creat CP '{0}' for '{1}'",
                        iLnsConfigProperty.Name,
                        _constLonMarkObjectBaseName);
@@ -271,7 +271,7 @@ namespace bravoRix
                 {
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Error,
-                       55,
+                       Declarations.ScenePanelTraceId,
                        "Configuration property '{0}' could not be found and data point could not be created",
                        iLnsConfigProperty.Name);
                 }
@@ -293,7 +293,7 @@ namespace bravoRix
                 {
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Verbose,
-                       55,
+                       Declarations.ScenePanelTraceId,
                        "Creat CP '{0}' for '{1}'",
                        iLnsConfigProperty.Name,
                        _constLonMarkObjectBaseName);
@@ -327,7 +327,7 @@ namespace bravoRix
                 {
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Error,
-                       55,
+                       Declarations.ScenePanelTraceId,
                        "Configuration property '{0}' could not be found and data point could not be created",
                        iLnsConfigProperty.Name);
                 }
@@ -350,7 +350,7 @@ namespace bravoRix
                 {
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Verbose,
-                       55,
+                       Declarations.ScenePanelTraceId,
                        "Creat CP '{0}' for '{1}'",
                        iLnsConfigProperty.Name,
                        _constLonMarkObjectBaseName);
@@ -387,7 +387,7 @@ namespace bravoRix
                 {
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Error,
-                       55,
+                       Declarations.ScenePanelTraceId,
                        "Configuration property '{0}' could not be found and data point could not be created",
                        iLnsConfigProperty.Name);
                 }
@@ -430,7 +430,7 @@ namespace bravoRix
 
                     Declarations.GlobalTraceSource.TraceEvent(
                        System.Diagnostics.TraceEventType.Verbose,
-                       55,
+                       Declarations.ScenePanelTraceId,
                        "{0} Loaded",
                        _constLonMarkObjectBaseName);
                 }
@@ -471,7 +471,7 @@ namespace bravoRix
         {
             Declarations.GlobalTraceSource.TraceEvent(
                   System.Diagnostics.TraceEventType.Verbose,
-                  55,
+                  Declarations.ScenePanelTraceId,
                   "{0} ConditioningControls",
                   _constLonMarkObjectBaseName);
 
