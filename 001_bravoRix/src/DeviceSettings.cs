@@ -75,7 +75,7 @@ namespace bravoRix
             // selection can change.
             this.listViewLonObjects.SelectionChanged += new SelectionChangedEventHandler(listViewLonObjects_SelectionChanged);
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "DeviceSettings Created");
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "DeviceSettings Created");
 
         }
 
@@ -101,7 +101,7 @@ namespace bravoRix
                 // created, or its TryInitialize failed) the border stays empty.
                 this.borderLonMarkObject.Child = _occupancySensor;
 
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "DeviceSettings Loaded");
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "DeviceSettings Loaded");
             }
         }
         #endregion
@@ -133,7 +133,7 @@ namespace bravoRix
                 {
                     _windowBase.UpdateDeviceState();
 
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "selectedItem == '{0}'", selectedItem.Content.ToString());
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "selectedItem == '{0}'", selectedItem.Content.ToString());
 
                     // A hidden list item never switches the panel, even if it is somehow selected.
                     if ((selectedItem.Name == this.listViewItemOccupancySensor.Name) && (this.listViewItemOccupancySensor.Visibility == Visibility.Visible))
@@ -543,7 +543,7 @@ namespace bravoRix
         /// </summary>
         public bool TryInitialize(ref LcaAppDevice lcaAppDevice, ref LonMarkObjectInfoCollection lonMarkObjectInfoCollection, DevicePlugInWindow windowBase)
         {
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "DeviceSettings begin initialization");
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "DeviceSettings begin initialization");
 
             try
             {
@@ -561,17 +561,17 @@ namespace bravoRix
                     // assigned and subscribed.
                     this.Initialize();
 
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "DeviceSettings initialization succeed");
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "DeviceSettings initialization succeed");
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)Declarations.TraceCodes.FilePlugInWindow, "DeviceSettings initialization failed. Objekt (_lnsAppDevice or _lonMarkObjectInfoCollection or _windowBase) not found");
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.DeviceSettingsTraceId, "DeviceSettings initialization failed. Objekt (_lnsAppDevice or _lonMarkObjectInfoCollection or _windowBase) not found");
                     return false;
                 }
             }
             catch (Exception ex)
             {
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)Declarations.TraceCodes.FilePlugInWindow, "DeviceSettings initialization failed. Error message: {0}", ex.Message);
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.DeviceSettingsTraceId, "DeviceSettings initialization failed. Error message: {0}", ex.Message);
                 return false;
             }
 
@@ -915,7 +915,7 @@ namespace bravoRix
         {
             string result = string.Empty;
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "GetRoomCorrectionFactor for '{0}'", lonMarkObjectName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "GetRoomCorrectionFactor for '{0}'", lonMarkObjectName);
             try
             {
                 // Only the four light sensors have a room correction factor.
@@ -951,7 +951,7 @@ namespace bravoRix
         {
             string result = string.Empty;
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "GetReferenceLuxValueFromLightSensor for '{0}'", lonMarkObjectName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "GetReferenceLuxValueFromLightSensor for '{0}'", lonMarkObjectName);
             try
             {
                 switch (lonMarkObjectName)
@@ -987,7 +987,7 @@ namespace bravoRix
         {
             string result = string.Empty;
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "GetSwitchOffDelayTimeFromOccupancyController for '{0}'", lonMarkObjectName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "GetSwitchOffDelayTimeFromOccupancyController for '{0}'", lonMarkObjectName);
             try
             {
                 switch (lonMarkObjectName)
@@ -1019,7 +1019,7 @@ namespace bravoRix
         {
             string result = string.Empty;
 
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)Declarations.TraceCodes.FilePlugInWindow, "GetAdaptiveStateFromOccupancyController for '{0}'", lonMarkObjectName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.DeviceSettingsTraceId, "GetAdaptiveStateFromOccupancyController for '{0}'", lonMarkObjectName);
             try
             {
                 switch (lonMarkObjectName)

@@ -75,7 +75,7 @@ namespace bravoRix
             _constLonMarkObjectBaseName = baseName;
             _lonMarkObjectInfoCollection = lonMarkObjectInfoCollection;
             _windowBase = windowBase;
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "{0} created", baseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "{0} created", baseName);
         }
 
         #region Events
@@ -118,24 +118,24 @@ namespace bravoRix
             // Initialize throws, as when the LonMark object is not in the collection; only the
             // exception message is traced. True only means Initialize ran to the end. That still
             // happens when some scene properties were not found.
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "{0} begin initialization", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "{0} begin initialization", _constLonMarkObjectBaseName);
             try
             {
             if ((_lonMarkObjectInfoCollection != null) && (_windowBase != null))
             {
                 this.Initialize();
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "{0} initialization succeed", _constLonMarkObjectBaseName);
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "{0} initialization succeed", _constLonMarkObjectBaseName);
             }
             else
             {
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "{0} initialization failed. Objekt (_lonMarkObjectInfoCollection or _windowBase) not found", _constLonMarkObjectBaseName);
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "{0} initialization failed. Objekt (_lonMarkObjectInfoCollection or _windowBase) not found", _constLonMarkObjectBaseName);
                 return false;
             }
 
             }
             catch (Exception ex)
             {
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "{0} initialization failed. Error message: {1}", _constLonMarkObjectBaseName, ex.Message);
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "{0} initialization failed. Error message: {1}", _constLonMarkObjectBaseName, ex.Message);
                 return false;
             }
             return true;
@@ -194,7 +194,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig0NameKey, 0, 0);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -388,7 +388,7 @@ namespace bravoRix
                     // Reached when GetObject returns false. This scene's controls get no Parameter
                     // and its six parameters are absent from opdParameters, but the remaining
                     // scenes are still processed.
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 //Szene 2
@@ -399,7 +399,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig1NameKey, 0, 1);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -558,7 +558,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 //Szene 3
@@ -568,7 +568,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig2NameKey, 0, 2);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -731,7 +731,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 //Szene 4
@@ -741,7 +741,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig3NameKey, 0, 3);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -898,7 +898,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 //Szene 5
@@ -908,7 +908,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig4NameKey, 0, 4);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -1065,7 +1065,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 //Szene 6
@@ -1075,7 +1075,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig5NameKey, 0, 5);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -1232,7 +1232,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 //Szene 7
@@ -1242,7 +1242,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig6NameKey, 0, 6);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -1399,7 +1399,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 //Szene 8
@@ -1409,7 +1409,7 @@ namespace bravoRix
                 ok = lnsConfigProperty.GetObject(lonMarkObjectInfo.LnsLonMarkObject, LnsConfigProperty.DataPointScope.LonMarkObject, 0, UCPTsceneConfig7NameKey, 0, 7);
                 if (ok)
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "Creat CP '{0}' for '{1}'", lnsConfigProperty.Name, _constLonMarkObjectBaseName);
 
                     //SzeneNr
                     opdParameter = new OpdParameter();
@@ -1566,7 +1566,7 @@ namespace bravoRix
                 }
                 else
                 {
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, (int)ConfigurationIdentifier.SceneController, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.SceneControllerTraceId, "Configuration property '{0}' could not be found and data point could not be created", lnsConfigProperty.Name);
                 }
 
                 // Both collections are replaced, not merged. They hold only the scenes whose
@@ -1606,7 +1606,7 @@ namespace bravoRix
 
                     SetContentForAllTextBlock();
 
-                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "{0} Loaded", _constLonMarkObjectBaseName);
+                    Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "{0} Loaded", _constLonMarkObjectBaseName);
                 }
 			}
 		}
@@ -1641,7 +1641,7 @@ namespace bravoRix
         /// </summary>
         internal void ConditioningControls()
         {
-            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, (int)ConfigurationIdentifier.SceneController, "{0} ConditioningControls", _constLonMarkObjectBaseName);
+            Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.SceneControllerTraceId, "{0} ConditioningControls", _constLonMarkObjectBaseName);
 
             //Szene 1
             numUpDownSzeneNumber1.UpdateControl();
