@@ -708,19 +708,19 @@ namespace bravoRix
                     // The window sensor and the single sensor share index 4.
                     if (this._constLonMarkObjectBaseName == "LightSensor Window (1010)")
                     {
-                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(4);
+                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(Declarations.NvoLuxLevel_LightSensorWindow_PlanoCentroLon);
                     }
                     else if (this._constLonMarkObjectBaseName == "LightSensor Inner (1010)")
                     {
-                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(8);
+                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(Declarations.NvoLuxLevel_LightSensorInner_PlanoCentroLon);
                     }
                     else if (this._constLonMarkObjectBaseName == "LightSensor Mid (1010)")
                     {
-                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(6);
+                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(Declarations.NvoLuxLevel_LightSensorMid_PlanoCentroLon);
                     }
                     else if (this._constLonMarkObjectBaseName == "Light Sensor (1010)")
                     {
-                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(4);
+                        nv = (Echelon.LNS.Interop.LcaNetworkVariable)cNetVar.get_ItemByIndex(Declarations.NvoLuxLevel_LightSensor_PresentLight180360);
                     }
 
                     if (nv != null)
