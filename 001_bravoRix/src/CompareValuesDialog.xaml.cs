@@ -11,18 +11,18 @@ namespace bravoRix
     {
         #region private members
         ObservableCollection<CompareValueInfo> _compareValueInfoList = null;
-        bool _doSomething = false;
+        bool _isConfirmed = false;
         bool _wasDeviceValuesSelected = false;
         #endregion
 
 
 
         #region construction / destruction
-        public CompareValuesDialog(ObservableCollection<CompareValueInfo> liste)
+        public CompareValuesDialog(ObservableCollection<CompareValueInfo> compareValueInfos)
         {
             InitializeComponent();
 
-            _compareValueInfoList = liste;
+            _compareValueInfoList = compareValueInfos;
 
             if (_compareValueInfoList != null) {
                 // The caller's collection is bound directly, so later changes to it show in the
@@ -52,11 +52,11 @@ namespace bravoRix
         #region public eventhandler
         /// <summary>
         /// Runs for every way of closing, including the title-bar button, so DialogResult is false
-        /// unless OK set _doSomething first. Setting DialogResult requires the window to have been
+        /// unless OK set _isConfirmed first. Setting DialogResult requires the window to have been
         /// opened with ShowDialog.
         /// </summary>
         private void compareValuesDialog_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
-            if (_doSomething) {
+            if (_isConfirmed) {
                 this.DialogResult = true;
             } else {
                 this.DialogResult = false;
@@ -79,12 +79,12 @@ namespace bravoRix
                         _wasDeviceValuesSelected = false;
                     }
 
-                    _doSomething = true;
+                    _isConfirmed = true;
                     this.Close();
                 }
 
                 if (button.Name == this.buttonClose.Name) {
-                    _doSomething = false;
+                    _isConfirmed = false;
                     this.Close();
                 }
             }

@@ -397,13 +397,13 @@ namespace bravoRix
             //textblock -> Zusammensetzen für Settext
             try
             {
-                string currentText1 = this.textBlockMeasuredLuxValue.Text; //Der aktuelle Wert ist fest
-                string currentText2 = (string)this.buttonCalibration.Content;
+                string labelFormat = this.textBlockMeasuredLuxValue.Text; //Der aktuelle Wert ist fest
+                string buttonText = (string)this.buttonCalibration.Content;
 
                 // Runs after ResourcesToVisual so the translated button caption is placed into the
                 // {0} of the translated label; a translated text with unmatched braces throws
                 // FormatException and the label stays unformatted.
-                string newText = String.Format(currentText1, currentText2 );
+                string newText = String.Format(labelFormat, buttonText );
                 this.textBlockMeasuredLuxValue.Text = newText;
             }
             catch

@@ -642,10 +642,10 @@ namespace bravoRix
             // ChangeOpdParameterValue, which writes an incoming value to ValueDoublePending.
             if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)
             {
-                ValueChangedEventArgs vcEventArqgs = new ValueChangedEventArgs();
-                vcEventArqgs.OpdParameterName = e.Parameter.Name;
-                vcEventArqgs.Value = e.Parameter.ValueDoublePending;
-                this.OnValueChanged(vcEventArqgs);
+                ValueChangedEventArgs eventArg = new ValueChangedEventArgs();
+                eventArg.OpdParameterName = e.Parameter.Name;
+                eventArg.Value = e.Parameter.ValueDoublePending;
+                this.OnValueChanged(eventArg);
             }
         }
 
@@ -751,8 +751,8 @@ namespace bravoRix
                     lmoName = _lonMarkObjectInfoCollection[_constLonMarkObjectBaseName].LonMarkObjectName;
                     // The key resolves to "occupancyController3071.groupBox3071.Text". That text
                     // is used as a format string, with the object name filled in as {0}.
-                    string tempString = Declarations.GlobalConfiguration.GetLanguageTextByKey(string.Format("{0}.{1}.{2}", this.Name, groupBox3071.Name, "Text"));
-                    groupBox3071.Header = string.Format(tempString, lmoName);
+                    string headerFormat = Declarations.GlobalConfiguration.GetLanguageTextByKey(string.Format("{0}.{1}.{2}", this.Name, groupBox3071.Name, "Text"));
+                    groupBox3071.Header = string.Format(headerFormat, lmoName);
                 }
                 catch { }
             }

@@ -454,11 +454,11 @@ namespace bravoRix
             // change types are dropped.
             if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)
             {
-                ValueChangedEventArgs ex = new ValueChangedEventArgs();
-                ex.OpdParameterName = e.Parameter.Name;
+                ValueChangedEventArgs eventArg = new ValueChangedEventArgs();
+                eventArg.OpdParameterName = e.Parameter.Name;
                 // The pending value is what gets reported for the confirmed change.
-                ex.Value = e.Parameter.ValueDoublePending;
-                OnValueChanged(ex);
+                eventArg.Value = e.Parameter.ValueDoublePending;
+                OnValueChanged(eventArg);
             }
         }
 
