@@ -88,8 +88,6 @@ namespace bravoRix
         /// <returns>true: initialisiert; false: failed</returns>
         public bool TryInitialize()
         {
-            bool isInitialize = false;
-
             Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} begin initialization", _constLonMarkObjectBaseName);
             
             try
@@ -403,8 +401,7 @@ namespace bravoRix
                 // Runs after ResourcesToVisual so the translated button caption is placed into the
                 // {0} of the translated label; a translated text with unmatched braces throws
                 // FormatException and the label stays unformatted.
-                string newText = String.Format(labelFormat, buttonText );
-                this.textBlockMeasuredLuxValue.Text = newText;
+                this.textBlockMeasuredLuxValue.Text = String.Format(labelFormat, buttonText );
             }
             catch
             {
@@ -672,11 +669,7 @@ namespace bravoRix
         {
             Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Verbose, Declarations.LightSensorTraceId, "{0} GetCurrentLuxValue", _constLonMarkObjectBaseName);
 
-            string currentValue = string.Empty;
-
-            currentValue = this.numUpDownCurrentValue.Value.ToString();
-
-            return currentValue;
+            return this.numUpDownCurrentValue.Value.ToString();
         }
 
         /// <summary>

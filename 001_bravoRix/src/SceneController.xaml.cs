@@ -1800,8 +1800,7 @@ namespace bravoRix
 
             // This is the same key as the "invalid" text used for the default strings in
             // SetLnsConfigProperties, so this check box caption matches that text.
-            String invalidValueSzeneNumber1 = Declarations.GlobalConfiguration.GetLanguageTextByKey("comboBoxItem.Content.Invalid");
-            this.checkBoxSzeneNumber1.Content = invalidValueSzeneNumber1;
+            this.checkBoxSzeneNumber1.Content = Declarations.GlobalConfiguration.GetLanguageTextByKey("comboBoxItem.Content.Invalid");
         }
     }
 }
