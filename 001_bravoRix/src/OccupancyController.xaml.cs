@@ -363,9 +363,8 @@ namespace bravoRix
                     opdParameter.ConversionOffset = 0;
                     opdParameter.BitPositionStart = 0;
                     opdParameter.BitLength = 8;
-                    // The leading zero does not make the literal octal in C#. The default is 1,
-                    // which is the item shown as "1 - (voll adaptiv)".
-                    opdParameter.ValueDoubleDefault = 01;
+                    // The default 1 is the item shown as "1 - (voll adaptiv)".
+                    opdParameter.ValueDoubleDefault = 1;
                     opdParameter.ReadValue();
                     opdParameter.ParameterValueChanged += opdParameter_ParameterValueChanged;
 
