@@ -6,8 +6,8 @@ using System.Windows.Controls;
 namespace bravoRix
 {
     /// <summary>
-    /// Block of the LonMark objects "Constant Light Controller 1/2 (3050)". The code names one
-    /// configuration property for it, UCPTcontrolMode, shown in comboBoxControlType.
+    /// Block of the LonMark objects "Constant Light Controller 1/2 (3050)". Its one configuration
+    /// property, UCPTcontrolMode, is shown in comboBoxControlType.
     /// </summary>
     public partial class ConstantLightController : UserControl
     {

@@ -7,9 +7,9 @@ using Echelon.LNS.Interop;
 namespace bravoRix
 {
     /// <summary>
-    /// Block of the LonMark object "Occupancy Sensor (1060)". The code names no configuration
-    /// property for it, so it only shows its header and the device's live occupancy output
-    /// (nvoOccup), read the way LightSensor reads nvoLuxLevel.
+    /// Block of the LonMark object "Occupancy Sensor (1060)". It has no configuration property,
+    /// so it only shows its header and the device's live occupancy output (nvoOccup), read the
+    /// way LightSensor reads nvoLuxLevel.
     /// </summary>
     public partial class OccupancySensor : UserControl
     {
@@ -121,7 +121,7 @@ namespace bravoRix
 
             if (lmoInfo != null)
             {
-                // The code names no configuration property for this block.
+                // This block has no configuration property.
                 lmoInfo.LnsConfigProperties = new LnsConfigProperties();
                 lmoInfo.OpdParameters = new OpdParameters();
 

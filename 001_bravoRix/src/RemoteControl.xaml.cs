@@ -32,9 +32,9 @@ namespace bravoRix
         private const int EventCount = 3;
 
         /// <summary>
-        /// The combo boxes list the raw values 0 to this value as plain numbers; nothing in the
-        /// code names their meanings. 2 and 6 are the largest values SceneController's defaults use,
-        /// and its scene combo boxes list the same values.
+        /// The combo boxes list the raw values 0 to this value as plain numbers. 2 and 6 are the
+        /// largest values SceneController's defaults use, and its scene combo boxes list the same
+        /// values.
         /// </summary>
         internal const int SwitchStateMaxItemValue = 2;
         internal const int RcSettingFunctionMaxItemValue = 6;
