@@ -636,7 +636,7 @@ namespace bravoRix
 
         private void opdParameter_ParameterValueChanged(object sender, ParameterValueChangedEventArgs e)
         {
-            // Only changes marked as LNS feedback are forwarded, and other change types raise
+            // Only changes of the pending value are forwarded, and other change types raise
             // nothing. The pending value is sent rather than the current one, matching
             // ChangeOpdParameterValue, which writes an incoming value to ValueDoublePending.
             if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)

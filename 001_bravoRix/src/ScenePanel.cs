@@ -450,13 +450,13 @@ namespace bravoRix
 
         private void opdParameter_ParameterValueChanged(object sender, ParameterValueChangedEventArgs e)
         {
-            // Only the switch from pending to active counts as a confirmed change. All other
-            // change types are dropped.
+            // Only changes of the pending value are reported. All other change types are
+            // dropped.
             if (e.ParameterValueChangeType == OpdParameter.ParameterValueChangeType.ParameterValueChangeTypePending)
             {
                 ValueChangedEventArgs eventArg = new ValueChangedEventArgs();
                 eventArg.OpdParameterName = e.Parameter.Name;
-                // The pending value is what gets reported for the confirmed change.
+                // The pending value is what gets reported.
                 eventArg.Value = e.Parameter.ValueDoublePending;
                 OnValueChanged(eventArg);
             }
