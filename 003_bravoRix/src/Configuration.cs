@@ -904,14 +904,6 @@ namespace bravoRix
             UnsignedScalar
         }
 
-        /// <summary>
-        /// Trace ids of the blocks that trace through this enum, with the numbers of Declarations.
-        /// </summary>
-        public enum ConfigurationIdentifier
-        {
-            SceneController = Declarations.SceneControllerTraceId
-        }
-
         public delegate void TraceEventHandler(object sender, TraceEventArgs e);        
 
         #endregion class methods

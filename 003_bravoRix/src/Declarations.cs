@@ -78,11 +78,6 @@ namespace bravoRix
         /// <summary>
         /// Trace ids under the names some files use; the numbers are the ones above.
         /// </summary>
-        public enum TraceCodes
-        {
-            FilePlugInWindow = DeviceSettingsTraceId
-        }
-
         public enum TraceEventId
         {
             ConfigStorageApp_MessageInformation = LnsConfigPropertyTraceId
