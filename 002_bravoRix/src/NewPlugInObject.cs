@@ -207,14 +207,14 @@ namespace bravoRix
                     // other ID leaves DevicePFound false and loi null, so nothing is renamed.
                     switch (ProgramID)
                     {
-                        case "8000EF1E00060400":
-                        case "8000EF1E00060430":
+                        case Declarations.ProgramIdPlanoCentroLon:
+                        case Declarations.ProgramIdPlanoSpot360:
                             // PCLON and PSLON share one lookup, and the 180 and 360 models below
                             // share another; both fill loi through an out parameter.
                             DevicePFound = Declarations.DeviceInfoPclonAndPslon(ref _lcaInterface, out loi);
                             break;
-                        case "8000EF1E00060410":
-                        case "8000EF1E00060420":
+                        case Declarations.ProgramIdPresenceLight180:
+                        case Declarations.ProgramIdPresenceLight360:
                             DevicePFound = Declarations.DeviceInfoPresentLight180And360(ref _lcaInterface, out loi);
                             break;
                     }
@@ -385,7 +385,7 @@ namespace bravoRix
                               EnumClassIds.Device, 
                               true, 
                               ComponentAppScope.DeviceType, 
-                              "8000EF1E00060400", 
+                              Declarations.ProgramIdPlanoCentroLon, 
                               "PlanoCentro PCLON"),
 
             new PluginCommand("bravoRix PresenceLight 180 PLLON Plug-In, Configure", 
@@ -394,7 +394,7 @@ namespace bravoRix
                               EnumClassIds.Device, 
                               true, 
                               ComponentAppScope.DeviceType, 
-                              "8000EF1E00060410", 
+                              Declarations.ProgramIdPresenceLight180, 
                               "PresenceLight 180 PLLON"),
             new PluginCommand("bravoRix PresenceLight 360 PLLON Plug-In, Configure", 
                               "bravoRix PresenceLight 360 PLLON Plug-In, Configure",
@@ -402,7 +402,7 @@ namespace bravoRix
                               EnumClassIds.Device, 
                               true, 
                               ComponentAppScope.DeviceType, 
-                              "8000EF1E00060420", 
+                              Declarations.ProgramIdPresenceLight360, 
                               "PresenceLight 360 PLLON"),
             new PluginCommand("bravoRix PlanoSpot 360 PSLON Plug-In, Configure", 
                               "bravoRix PlanoSpot 360 PSLON Plug-In, Configure",
@@ -410,7 +410,7 @@ namespace bravoRix
                               EnumClassIds.Device, 
                               true, 
                               ComponentAppScope.DeviceType, 
-                              "8000EF1E00060430", 
+                              Declarations.ProgramIdPlanoSpot360, 
                               "PlanoSpot 360 PSLON")
                               
         };
