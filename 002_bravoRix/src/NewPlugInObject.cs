@@ -200,28 +200,28 @@ namespace bravoRix
 
                     string ProgramID = ((ILcaDeviceTemplate)e.DeviceTemplate).ProgramId;
 
-                    bool DevicePFound = false;
-                    LcaInterface _lcaInterface = (LcaInterface)((ILcaDeviceTemplate)e.DeviceTemplate).Interface;
+                    bool lookupFailed = false;
+                    LcaInterface lcaInterface = (LcaInterface)((ILcaDeviceTemplate)e.DeviceTemplate).Interface;
 
                     // These program IDs are the same ones the plug-in commands register for. Any
-                    // other ID leaves DevicePFound false and loi null, so nothing is renamed.
+                    // other ID leaves lookupFailed false and loi null, so nothing is renamed.
                     switch (ProgramID)
                     {
                         case Declarations.ProgramIdPlanoCentroLon:
                         case Declarations.ProgramIdPlanoSpot360:
                             // PCLON and PSLON share one lookup, and the 180 and 360 models below
                             // share another; both fill loi through an out parameter.
-                            DevicePFound = Declarations.DeviceInfoPclonAndPslon(ref _lcaInterface, out loi);
+                            lookupFailed = Declarations.DeviceInfoPclonAndPslon(ref lcaInterface, out loi);
                             break;
                         case Declarations.ProgramIdPresenceLight180:
                         case Declarations.ProgramIdPresenceLight360:
-                            DevicePFound = Declarations.DeviceInfoPresentLight180And360(ref _lcaInterface, out loi);
+                            lookupFailed = Declarations.DeviceInfoPresentLight180And360(ref lcaInterface, out loi);
                             break;
                     }
 
                     // Objects are renamed only when the lookup returns false and has still
                     // produced an object list.
-                    if (DevicePFound == false)
+                    if (lookupFailed == false)
                     {
                         if (loi != null)
                         {
@@ -248,7 +248,7 @@ namespace bravoRix
         /// </summary>
         void DialogEventHandler(object sender, LnsMessageBoxEventArgs e)
         {
-            StartWindow workerWindow;
+            StartWindow startWindow;
             bool result;
 
             switch (e.LnsMessageBoxType)
@@ -263,12 +263,12 @@ namespace bravoRix
                 // The file dialog lives on the start window, so its settings are made here and
                 // only the ShowDialog call is marshalled to that window's thread.
                 case LnsMessageBoxEventArgs.LnsMessageBoxTypes.LnsMessageBoxTypesOpenXIF:
-                    workerWindow = PlugInServer.startWindow;
-                    workerWindow.OpenFileDialog.Filter = PlugInServer.configuration.GetLanguageTextByKey("Filter.LnsMessageBoxTypesOpenXIF");
-                    workerWindow.OpenFileDialog.InitialDirectory = this.Lca.System.ImportDirectory;
-                    workerWindow.OpenFileDialog.Title = string.Format(PlugInServer.configuration.GetLanguageTextByKey("Title.LnsMessageBoxTypesOpenXIF"), e.StringArguments[0], e.StringArguments[1]);
-                    workerWindow.OpenFileDialog.CheckFileExists = true;
-                    workerWindow.OpenFileDialog.Multiselect = false;
+                    startWindow = PlugInServer.startWindow;
+                    startWindow.OpenFileDialog.Filter = PlugInServer.configuration.GetLanguageTextByKey("Filter.LnsMessageBoxTypesOpenXIF");
+                    startWindow.OpenFileDialog.InitialDirectory = this.Lca.System.ImportDirectory;
+                    startWindow.OpenFileDialog.Title = string.Format(PlugInServer.configuration.GetLanguageTextByKey("Title.LnsMessageBoxTypesOpenXIF"), e.StringArguments[0], e.StringArguments[1]);
+                    startWindow.OpenFileDialog.CheckFileExists = true;
+                    startWindow.OpenFileDialog.Multiselect = false;
 
                     // The OpenFileDialog .ShowDialog can not call from the application worker thread. Therefore we do it trough the Dispatcher. 
                     result = false;
@@ -277,7 +277,7 @@ namespace bravoRix
                     // this thread reads it only after Invoke returns.
                     PlugInServer.startWindow.Dispatcher.Invoke(
                         new Invoker(
-                            delegate() { result = (bool)workerWindow.OpenFileDialog.ShowDialog(workerWindow); }
+                            delegate() { result = (bool)startWindow.OpenFileDialog.ShowDialog(startWindow); }
                         ));
 
                     // On Cancel neither StringArguments nor MessageBoxDialogResult is changed, so
@@ -287,7 +287,7 @@ namespace bravoRix
                         // The arguments array is replaced by a one-element array holding only the
                         // chosen path. The format arguments that came in with the event are
                         // dropped.
-                        e.StringArguments = new string[1] { workerWindow.OpenFileDialog.FileName };
+                        e.StringArguments = new string[1] { startWindow.OpenFileDialog.FileName };
                         e.MessageBoxDialogResult = MessageBoxResult.OK;
                     }
                     break;
@@ -470,8 +470,8 @@ namespace bravoRix
                         {
                             // GetType returns the runtime type even when called through base, so
                             // the ProgId comes from this class's own attribute.
-                            Type tProcov = base.GetType();
-                            object[] attrs = tProcov.GetCustomAttributes(typeof(ProgIdAttribute), true);
+                            Type plugInType = base.GetType();
+                            object[] attrs = plugInType.GetCustomAttributes(typeof(ProgIdAttribute), true);
 
                             // Without a ProgIdAttribute no component app is looked up and nothing
                             // is registered, yet null is still returned without an error.
@@ -510,13 +510,13 @@ namespace bravoRix
 
                 if (lcaCompAppsList != null)
                 {
-                    string Version = Assembly.GetExecutingAssembly().GetName().Version.ToString(2);
+                    string assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString(2);
 
                     foreach (LcaComponentApps lcaCompApps in lcaCompAppsList)
                     {
                         // Null entries in the list are skipped rather than treated as an error.
                         if (lcaCompApps != null)
-                        { this._lnsSupport.CreateComponentApp(lcaCompApps, command, progid, Version); }
+                        { this._lnsSupport.CreateComponentApp(lcaCompApps, command, progid, assemblyVersion); }
                     }
                 }
                 return null;
@@ -547,8 +547,8 @@ namespace bravoRix
                         
                         try
                         {
-                            Type tProcov = base.GetType();
-                            object[] attrs = tProcov.GetCustomAttributes(typeof(ProgIdAttribute), true);
+                            Type plugInType = base.GetType();
+                            object[] attrs = plugInType.GetCustomAttributes(typeof(ProgIdAttribute), true);
 
                             if (attrs.Length > 0)
                             {
