@@ -198,10 +198,10 @@ namespace bravoRix
                 {
                     LonMarkObjectInfoCollection loi = null;
 
-                    string ProgramID = ((ILcaDeviceTemplate)e.DeviceTemplate).ProgramId;
+                    string ProgramID = e.DeviceTemplate.ProgramId;
 
                     bool lookupFailed = false;
-                    LcaInterface lcaInterface = (LcaInterface)((ILcaDeviceTemplate)e.DeviceTemplate).Interface;
+                    LcaInterface lcaInterface = e.DeviceTemplate.Interface;
 
                     // These program IDs are the same ones the plug-in commands register for. Any
                     // other ID leaves lookupFailed false and loi null, so nothing is renamed.
