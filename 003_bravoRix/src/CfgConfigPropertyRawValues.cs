@@ -39,14 +39,12 @@ namespace bravoRix
 		/// </summary>
 		protected internal override bool ReadProperty(XmlElement itemElement, XmlElement propertyElement, ref CfgConfigPropertyRawValue itemObject, ref string result)
 		{
-			string empty = string.Empty;
 			if (itemElement != null && propertyElement != null && itemObject != null)
 			{
 				string name = propertyElement.Name;
-				string str = name;
 				if (name != null)
 				{
-					if (str == ConfigPropertyNameElementName)
+					if (name == ConfigPropertyNameElementName)
 					{
 						if (!Consistency.CheckString(propertyElement.InnerText, ConfigPropertyNameElementName, ref result))
 						{
@@ -54,7 +52,7 @@ namespace bravoRix
 						}
 						itemObject.ConfigPropertyName = propertyElement.InnerText;
 					}
-					else if (str == RawValueElementName)
+					else if (name == RawValueElementName)
 					{
 						try
 						{

@@ -70,8 +70,7 @@ namespace bravoRix
         public override bool CheckConsistency(out string result)
         {
             result = string.Empty;
-            bool consistency = true;
-            return consistency;
+            return true;
         }
     }
 }

@@ -43,8 +43,7 @@ namespace bravoRix
         public override bool CheckConsistency(out string result)
         {
             result = string.Empty;
-            bool ok = true;
-            return ok;
+            return true;
         }
 
         public override string ToString()

@@ -833,9 +833,7 @@ namespace bravoRix
             {
                 string standardString = GlobalConfiguration.GetLanguageTextByKey("Message.StandardExceptionText", true);
                 // The message is an argument, not part of the pattern, so braces in it stay text.
-                string fullString = string.Format("{0} \n{1}", errorMessage, standardString);
-
-                exceptionText = fullString;
+                exceptionText = string.Format("{0} \n{1}", errorMessage, standardString);
             }
             return exceptionText;
         }
