@@ -184,7 +184,7 @@ namespace bravoRix
                 // unsaved edits. This also happens when the read fails, so pending then holds
                 // zeros.
                 _ValuePending = new byte[_ValueCurrent.Length];
-                _ValueCurrent.CopyTo((Array)_ValuePending, 0);
+                _ValueCurrent.CopyTo(_ValuePending, 0);
             }
         }
 
@@ -245,7 +245,7 @@ namespace bravoRix
                     {
                         try
                         {
-                            _DataPoint.RawValue = (Object)_ValuePending;
+                            _DataPoint.RawValue = _ValuePending;
                             // Reads back after the write so current and pending match again.
                             _isValueReadPending = true;
                             ReadValue();
@@ -275,7 +275,7 @@ namespace bravoRix
                 // LonMarkObject takes properties directly from the object,
                 // LonMarkObject_NetworkVariable takes them from one of its network variables, and
                 // any other scope fails.
-                switch ((DataPointScope)dataPointScope)
+                switch (dataPointScope)
                 {
                     case DataPointScope.LonMarkObject:
                         try

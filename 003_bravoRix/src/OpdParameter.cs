@@ -806,8 +806,8 @@ using System.Collections;
             {
                 ushort bitOffset = 0;
                 ushort bitLength = 0;
-                bitOffset = (ushort)this.BitPositionStart;
-                bitLength = (ushort)this.BitLength;
+                bitOffset = this.BitPositionStart;
+                bitLength = this.BitLength;
 
                 byte[] configPropertyValue = this.ConfigProperty.ValuePending;
                 // BitArray copies the bytes. The edited bits reach the config property only
@@ -842,8 +842,8 @@ using System.Collections;
             {
                 ushort bitOffset = 0;
                 ushort bitLength = 0;
-                bitOffset = (ushort)this.BitPositionStart;
-                bitLength = (ushort)this.BitLength;
+                bitOffset = this.BitPositionStart;
+                bitLength = this.BitLength;
 
                 byte[] configPropertyValue = this.ConfigProperty.ValuePending;
                 BitArray configPropertyBitField = new BitArray(configPropertyValue);
@@ -984,10 +984,10 @@ using System.Collections;
             switch (this.StorageFormatType)
             {
                 case Configuration.StorageFormatTypes.SignedScalar:
-                    value = ValueConversion.ByteArrayToSignedValue(byteArray, (double)this.ConversionCoefficient, (short)this.ConversionExponent, (double)this.ConversionOffset);
+                    value = ValueConversion.ByteArrayToSignedValue(byteArray, this.ConversionCoefficient, this.ConversionExponent, this.ConversionOffset);
                     break;
                 case Configuration.StorageFormatTypes.UnsignedScalar:
-                    value = ValueConversion.ByteArrayToUnsignedValue(byteArray, (double)this.ConversionCoefficient, (short)this.ConversionExponent, (double)this.ConversionOffset);
+                    value = ValueConversion.ByteArrayToUnsignedValue(byteArray, this.ConversionCoefficient, this.ConversionExponent, this.ConversionOffset);
                     break;
                 default:
                     value = 0;
