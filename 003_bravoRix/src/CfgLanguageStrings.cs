@@ -72,7 +72,7 @@ namespace bravoRix
             catch
             {
                 itemText = string.Format("LanguageString for '{0}' not found!", key);
-                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, 13, itemText);
+                Declarations.GlobalTraceSource.TraceEvent(TraceEventType.Error, Declarations.CfgLanguageStringsTraceId, itemText);
                 return itemText;
             }
         }

@@ -96,7 +96,7 @@ namespace bravoRix
             }
             catch
             {
-                trace(new TraceEventArgs(TraceEventType.Warning, 11,
+                trace(new TraceEventArgs(TraceEventType.Warning, (int)Event.ConfigKeyedCollectionBase,
                                          String.Format("subordinated elements for element '{0}' could not be read.",
                                                        itemElement.Name)));
                 return false;

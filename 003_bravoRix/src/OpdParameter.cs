@@ -172,7 +172,7 @@ using System.Collections;
             {
                 // Any exception from the lookup, including one from a missing global
                 // configuration, keeps the fallback text.
-                _invalidString = Declarations.GlobalConfiguration.GetLanguageTextByKey("comboBoxItem.Content.Invalid");
+                _invalidString = Declarations.GlobalConfiguration.GetLanguageTextByKey(Declarations.InvalidStringKey);
             }
             catch
             {
@@ -181,7 +181,7 @@ using System.Collections;
 
             try
             {
-                _noDeviceString = Declarations.GlobalConfiguration.GetLanguageTextByKey("compareValuesDialog.NoValueAvailable.Text");
+                _noDeviceString = Declarations.GlobalConfiguration.GetLanguageTextByKey(Declarations.NoDeviceAvailableStringKey);
             }
             catch
             {
