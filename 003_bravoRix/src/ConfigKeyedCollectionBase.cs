@@ -417,16 +417,15 @@ namespace bravoRix
         /// <returns>if successful true else false</returns>
         internal bool WriteProperty(XmlDocument doc, XmlElement itemElement, string name, string innerText, ref XmlElement itemSubElement)
         {
-            bool error = false;
+            bool written = false;
 
             try
             {
                 itemSubElement = doc.CreateElement(name);
                 itemSubElement.InnerText = innerText;
                 itemElement.AppendChild(itemSubElement);
-                // Here error is set to true on success, so the method returns true only when the
-                // element was created and appended.
-                error = true;
+                // The method returns true only when the element was created and appended.
+                written = true;
 
                 trace(new TraceEventArgs(TraceEventType.Verbose, (int)Event.ConfigKeyedCollectionBase, string.Format("added XML entry for element '{0}' with key '{1}'.", name, innerText)));
             }
@@ -434,7 +433,7 @@ namespace bravoRix
             {
                 XmlCreateErrorLog(name, itemElement.Name);
             }
-            return error;
+            return written;
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace bravoRix
         /// converts a string to a boolean value
         /// </summary>
         public static bool StringToValue(string value, string name, ref string result,
-                                               ref bool numericValue)
+                                               ref bool boolValue)
         {
             if (!Consistency.CheckString(value, name, ref result))
             {
@@ -60,7 +60,7 @@ namespace bravoRix
             {
                 // "true"/"false" is tried first; failing that, any whole number is accepted, zero
                 // meaning false and any other number true, e.g. "2" gives true.
-                numericValue = System.Convert.ToBoolean(value);
+                boolValue = System.Convert.ToBoolean(value);
             }
             catch
             {
@@ -76,7 +76,7 @@ namespace bravoRix
                 }
                 try
                 {
-                    numericValue = System.Convert.ToBoolean(intValue);
+                    boolValue = System.Convert.ToBoolean(intValue);
                 }
                 catch
                 {
