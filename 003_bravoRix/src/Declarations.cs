@@ -123,7 +123,7 @@ namespace bravoRix
         public const string ProgramIdPresenceLight180 = "8000EF1E00060410";
         public const string NamePresenceLight180 = "PresenceLight 180 PLLON";
         public const string NamePluginCommandPresenceLight180 = "bravoRix PresenceLight 180 PLLON Plug-In, Configure";
-        public const string DescriptionPluginCommandPPresenceLight180 = "bravoRix PresenceLight 180 PLLON Plug-In, Configure";
+        public const string DescriptionPluginCommandPresenceLight180 = "bravoRix PresenceLight 180 PLLON Plug-In, Configure";
 
         public const string ProgramIdPresenceLight360 = "8000EF1E00060420";
         public const string NamePresenceLight360 = "PresenceLight 360 PLLON";
