@@ -520,7 +520,7 @@ namespace bravoRix
 	        {
 		        lnsItemFound = lnsCollection[name];
 	        }
-            catch (Exception e) 
+            catch (Exception) 
             {
         		return false;
 	        }
@@ -559,7 +559,7 @@ namespace bravoRix
 	        {
                 lnsItemFound = lnsCollection[name];
             }
-	        catch (Exception e)
+	        catch (Exception)
 	        {
 		        return false;
 	        }
