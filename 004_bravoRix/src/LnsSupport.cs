@@ -319,7 +319,7 @@ namespace bravoRix
                         proc.StartInfo.RedirectStandardOutput = true;
 
                         proc.Start();
-                        string standardOutputFromResourceCompilerProgram = proc.StandardOutput.ReadToEnd();
+                        proc.StandardOutput.ReadToEnd();
                         proc.WaitForExit();
                     }
 		        }
