@@ -92,7 +92,7 @@ namespace bravoRix
         private LcaDeviceTemplate AddDeviceTemplate(ref LcaSystem system, PluginCommand plugInCommand, string searchDirectory)
 {
 
-	        bool reTry = false;
+	        bool importFailed = false;
 	        bool templateAdded = false;
 	        string objectName = null;
 	        string lonMarkBinPath = null;
@@ -159,14 +159,14 @@ namespace bravoRix
                 }
 
                 // now search the system's import directory looking for the file defined in the MTX file
-                string[] filesInImportDiretory = null;
+                string[] filesInImportDirectory = null;
                 try
                 {
                     if (!string.IsNullOrWhiteSpace(system.ImportDirectory))
                     {
                         // A missing or unreadable directory leaves the array null, and that search
                         // is skipped.
-                        filesInImportDiretory = System.IO.Directory.GetFiles(system.ImportDirectory, "*.xif", SearchOption.AllDirectories);
+                        filesInImportDirectory = System.IO.Directory.GetFiles(system.ImportDirectory, "*.xif", SearchOption.AllDirectories);
                     }
                 }
                 catch
@@ -179,11 +179,11 @@ namespace bravoRix
                 if (filesInSearchDirectory != null)
 		        {
 			        // this loop will search the xif files in the search directory, looking for one with the specified program id
-                    foreach (string xifFilePath_loopVariable in filesInSearchDirectory)
+                    foreach (string candidatePath in filesInSearchDirectory)
                     {
                         // The loop variable is copied out because xifFilePath has to keep the
                         // match after the break.
-                        xifFilePath = xifFilePath_loopVariable;
+                        xifFilePath = candidatePath;
 				        if (XifFileHasProgramId(xifFilePath, plugInCommand.ProgramId))
 				        {
 					        xifFileFound = true;
@@ -195,12 +195,12 @@ namespace bravoRix
 		        // if xif not found in the search directory, try the import directory
                 if (!xifFileFound)
 		        {
-                    if (filesInImportDiretory != null)
+                    if (filesInImportDirectory != null)
 			        {
 				        // this loop will search all xif files in all subfolders of the import folder, looking for one with the specified program id
-                        foreach (string xifFilePath_loopVariable in filesInImportDiretory)
+                        foreach (string candidatePath in filesInImportDirectory)
                         {
-                            xifFilePath = xifFilePath_loopVariable;
+                            xifFilePath = candidatePath;
 					        if (XifFileHasProgramId(xifFilePath, plugInCommand.ProgramId))
 					        {
 						        xifFileFound = true;
@@ -338,17 +338,17 @@ namespace bravoRix
 		        {
 			        lcaDeviceTemplate.Import(xifFilePath);
 		        }
-		        catch (COMException iLonE)
+		        catch (COMException comException)
 		        {
-			        // Every COM failure is treated as final; reTry only selects the cleanup path,
+			        // Every COM failure is treated as final: importFailed selects the cleanup path below,
 			        // and the import is not run again.
-			        reTry = true;
+			        importFailed = true;
 			        strArgs = new string[]{plugInCommand.DeviceTemplateName, plugInCommand.ProgramId, xifFilePath};
 			        msgBoxEvtArgs = new LnsMessageBoxEventArgs(System.Windows.Forms.DialogResult.None, strArgs, LnsMessageBoxEventArgs.LnsMessageBoxTypes.LnsMessageBoxTypesNone);
 
 			        // Known LNS HRESULTs are mapped to specific message types; any other code
 			        // shows a general message with the code and text.
-			        switch (iLonE.ErrorCode)
+			        switch (comException.ErrorCode)
 			        {
 				        case -2147220415:
 					        msgBoxEvtArgs.LnsMessageBoxType = LnsMessageBoxEventArgs.LnsMessageBoxTypes.LnsMessageBoxTypesErrNsInvalidSidata;
@@ -393,7 +393,7 @@ namespace bravoRix
 					        }
 					        break;
 				        default:
-					        strArgs = new string[]{plugInCommand.DeviceTemplateName, plugInCommand.ProgramId, xifFilePath, iLonE.ErrorCode.ToString(), iLonE.Message};
+					        strArgs = new string[]{plugInCommand.DeviceTemplateName, plugInCommand.ProgramId, xifFilePath, comException.ErrorCode.ToString(), comException.Message};
 					        msgBoxEvtArgs = new LnsMessageBoxEventArgs(System.Windows.Forms.DialogResult.None, strArgs, LnsMessageBoxEventArgs.LnsMessageBoxTypes.LnsMessageBoxTypesErrGeneral);
 					        if (Dialog != null)
 					        {
@@ -403,7 +403,7 @@ namespace bravoRix
 			        }
 		        }
 
-                if (reTry)
+                if (importFailed)
                 {
                     strArgs = new string[]{ plugInCommand.DeviceTemplateName, plugInCommand.ProgramId, xifFilePath };
                     msgBoxEvtArgs = new LnsMessageBoxEventArgs(System.Windows.Forms.DialogResult.None, strArgs, LnsMessageBoxEventArgs.LnsMessageBoxTypes.LnsMessageBoxTypesErrFinal);
