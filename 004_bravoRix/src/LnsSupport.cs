@@ -330,7 +330,7 @@ namespace bravoRix
 		        // the requested name is left alone. If Add still throws, lcaDeviceTemplate stays
 		        // null and the Import call below throws a NullReferenceException, which is not a
 		        // COMException and is not caught here.
-		        lcaDeviceTemplate = lcaDeviceTemplates.Add(objectName, Convert.ToInt16(1));
+		        lcaDeviceTemplate = lcaDeviceTemplates.Add(objectName, 1);
                 }
                 catch { }
 
