@@ -5,8 +5,8 @@ using System;
 namespace bravoRix
 {
     /// <summary>
-    /// Added is false both when the user gives up on the XIF search and when an existing template
-    /// is only renamed.
+    /// Added is false when the user gives up on the XIF search or the import fails, and true for
+    /// a template that was found (and renamed if needed) or imported.
     /// </summary>
     public class LnsDeviceTemplateAddedEventArgs : System.EventArgs
     {
