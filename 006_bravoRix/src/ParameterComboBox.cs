@@ -241,7 +241,7 @@ namespace bravoRix
         private void SetItemByValue(double value)
         {
             //wird der value nicht gefunden, so wird der Wert in den UserDefinedWert mit Wert 8000/8001 gesetzt
-            ParameterComboBoxItem item8000or8001 = null;
+            ParameterComboBoxItem userDefinedItem = null;
             bool itemFound = false;
             // Hidden items are skipped both for the match and as fallback, so hiding an entry
             // removes it from selection by value.
@@ -262,7 +262,7 @@ namespace bravoRix
                     {
                         // Without break, the last visible UserDefined item before the match (or in
                         // the whole list) becomes the fallback.
-                        item8000or8001 = comboboxItem;
+                        userDefinedItem = comboboxItem;
                     }
                 }
             }
@@ -272,9 +272,9 @@ namespace bravoRix
                 // If no value matches and there is no visible UserDefined item, the previous
                 // selection stays. The Invalid item is never chosen here except by exact value
                 // match.
-                if (item8000or8001 != null)
+                if (userDefinedItem != null)
                 {
-                    item8000or8001.IsSelected = true;
+                    userDefinedItem.IsSelected = true;
                 }
             }
         }
