@@ -50,7 +50,7 @@ namespace bravoRix
             // the control programmatically without reporting a user change.
             if (!this.suppressOnValueChangedEvent && this.ValueChangedEvent != null)
             {
-                this.ValueChangedEvent(this, new ParameterControlEventArgs((IParameterControl)this, this.Parameter));
+                this.ValueChangedEvent(this, new ParameterControlEventArgs(this, this.Parameter));
             }
         }
 

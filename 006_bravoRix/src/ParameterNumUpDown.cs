@@ -473,7 +473,7 @@ namespace bravoRix
         {
             if (this.SetValueInternal(value, true) && this.ValueChangedEvent != null)
             {
-                this.ValueChangedEvent(this, new ParameterControlEventArgs((IParameterControl)this, this.Parameter));
+                this.ValueChangedEvent(this, new ParameterControlEventArgs(this, this.Parameter));
             }
         }
         #endregion Private Methods
