@@ -36,8 +36,8 @@ namespace bravoRix
              new PropertyMetadata(ContentDesignTypes.OnlyText));
 
         /// <summary>
-        /// Items default to ItemTypes.Value, so only items marked UserDefined or Invalid take part
-        /// in the fallback and invalid-value handling of ParameterComboBox.
+        /// Items default to ParameterComboBoxItemTypes.Value, so only items marked UserDefined or
+        /// Invalid take part in the fallback and invalid-value handling of ParameterComboBox.
         /// </summary>
         private static readonly DependencyProperty ItemTypeProperty =
              DependencyProperty.Register("ItemType", typeof(ParameterComboBoxItemTypes), GetOwnType(),
